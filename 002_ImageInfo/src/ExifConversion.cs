@@ -63,7 +63,7 @@ namespace ImageInfo
 			for (int i=0; i < bytes.Length; i++)
 			{
 				if (i != 0) { result.Append(", "); }
-				result.Append(bytes[i] - SByte.MaxValue);
+				result.Append((sbyte)bytes[i]);
 			}
 			return result.ToString();
 		}
