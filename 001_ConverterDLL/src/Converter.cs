@@ -361,6 +361,18 @@ namespace ConverterDLL
 			entry.Tag = flags;
 
 			ret = GFL.gflGetExifData(_src, &pdata, (int)categories);
+			if (ret != 0) return ret;
+			for (int i = 0; i < pdata->NumberOfItems; i++)
+			{
+				EXIF_ENTRY item;
+				item.Flag = pdata->Items[i].Flag;
+				item.Tag = pdata->Items[i].Tag;
+				item.Name = new string(pdata->Items[i].Name);
+				item.Value = new string(pdata->Items[i].Value);
+				exifData.Items.Add(item);
+			}
+			exifData.NumberOfItems = pdata->NumberOfItems;
+			GFL.gflFreeExif(pdata);
 			return ret;
 		}
 
@@ -1309,9 +1321,9 @@ namespace ConverterDLL
 			{
 				int k;
 				int i = 0;
-				for (k = 2; i < size; k += 4, i++)
+				for (k = 1; i < size; k += 4, i++)
 				{
-					// Packs the channel bytes at offsets 1, 2 and 3 of each 4-byte pixel into
+					// Packs the colour bytes at offsets 0, 1 and 2 (B, G, R) of each 4-byte pixel into
 					// 10-bit fields. The spare bits let the 3x3 blur add neighbours without
 					// carrying between channels. For example, bytes 10, 20, 30 give 30*1048576 +
 					// 20*1024 + 10.
@@ -1322,9 +1334,9 @@ namespace ConverterDLL
 			// Convert int color buffer to RGB color buffer. RGBA.			
 			private void inttorgb(Int32[] C, Byte[] rgb, int size)
 			{
-				// Writes back only bytes 1 to 3 of each 4-byte group and leaves byte 0 as it was.
+				// Writes back only bytes 0 to 2 of each 4-byte group and leaves byte 3 (alpha) as it was.
 				// The byte casts keep the low 8 bits of each 10-bit field.
-				int i = 0, k = 0;
+				int i = 0, k = -1;
 				for (; i < size; )
 				{
 					k++;

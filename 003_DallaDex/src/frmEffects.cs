@@ -2264,12 +2264,12 @@ namespace DallaDex
 				#region Flip
 				case "flip": 
 					ConverterDLL.Converter.Effects.FLIP_MODE mode = 0;
-					// Combo index 0 maps to the enum's zero value; indexes 1 and 2 map to FLIP_V
-					// and FLIP_H_V.
+					// Combo index 0 maps to the enum's zero value; indexes 1 and 2 map to FLIP_VERTICAL
+					// and FLIP_BOTH.
 					switch(cboFlip.SelectedIndex) {
 						case 0: mode = 0; break;
-						case 1: mode = ConverterDLL.Converter.Effects.FLIP_MODE.FLIP_V; break;
-						case 2: mode = ConverterDLL.Converter.Effects.FLIP_MODE.FLIP_H_V; break;}
+						case 1: mode = ConverterDLL.Converter.Effects.FLIP_MODE.FLIP_VERTICAL; break;
+						case 2: mode = ConverterDLL.Converter.Effects.FLIP_MODE.FLIP_BOTH; break;}
 
 					if (!ToFile) {imgConverter._effects.Flip(src, ref dst, mode);
 					} else {       imgConverter._effects.FlipF(fin, fout, mode); }
@@ -2374,7 +2374,7 @@ namespace DallaDex
 							}
 
 							error = imgConverter._effects.Resize(src, ref dst, W, H, 
-								ConverterDLL.Converter.Effects.RESIZE_MODE.BILINEAR);
+								ConverterDLL.Converter.Effects.RESIZE_MODE.RESIZE_BILINEAR);
 						} else {
 							dst = (Image) src.Clone();
 						}
@@ -2395,12 +2395,12 @@ namespace DallaDex
 					} else {       error = imgConverter._effects.AdjustF(fin, fout, (int) nudAdjustBrightness.Value, (int) nudAdjustContrast.Value, (double) nudAdjustGamma.Value); }
 					break;
 				case "auto contrast": 
-					if (!ToFile) {error = imgConverter._effects.AutomaticContrast(src, ref dst);
-					} else {       error = imgConverter._effects.AutomaticContrastF(fin, fout); }
+					if (!ToFile) {dst = imgConverter._effects.AutoContrast(src);
+					} else {       error = imgConverter._effects.AutoContrastF(fin, fout); }
 					break;
 				case "auto levels": 
-					if (!ToFile) {error = imgConverter._effects.AutomaticLevels(src, ref dst);
-					} else {       error = imgConverter._effects.AutomaticLevelsF(fin, fout); }
+					if (!ToFile) {dst = imgConverter._effects.AutoLevels(src);
+					} else {       error = imgConverter._effects.AutoLevelsF(fin, fout); }
 					break;
 				case "equalize": 
 					if (!ToFile) {error = imgConverter._effects.Equalize(src, ref dst);
@@ -2516,8 +2516,8 @@ namespace DallaDex
 					} else {       error = imgConverter._effects.EmbossMoreF(fin, fout); }
 					break;
 				case "reduce noise": 
-					if (!ToFile) {error = imgConverter._effects.ReduceNoise(src, ref dst);
-					} else {       error = imgConverter._effects.ReduceNoiseF(fin, fout); }
+					if (!ToFile) {dst = imgConverter._effects.ImageDenoising(src, 0, -1, -1, -1, -1, 0, 0, 0, true);
+					} else {       error = imgConverter._effects.ImageDenoisingF(fin, fout); }
 					break;
 				case "edge detect": 
 					// The combo index is cast to EDGE_DETECT, so the Light/Medium/Heavy order must

@@ -1191,7 +1191,7 @@ namespace DallaDex
             String[] ConsoleArgs = Environment.GetCommandLineArgs();
             // The plugins path must be set before the Converter is constructed.
             Converter.SetPluginsPath(AppPath + "Plugins\\");
-            imgConverter = new Converter(out ec);
+            imgConverter = new Converter(ref ec);
             General.imgConverter = imgConverter;
             // With exactly one argument, only the shell menu switches are acted on. Any other
             // single argument falls through to the normal window.
@@ -2075,7 +2075,7 @@ namespace DallaDex
 			Image img = null;
 			CurImage = name;
 
-			Converter.LoadImg(name, out img);
+			Converter.LoadImg(name, ref img);
 
 			lblImageTitle.Text = name;
 			ibImage.SizeMode = ImageBox.ImageBox.SizeModeEnum.Stretched;
