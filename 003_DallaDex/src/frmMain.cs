@@ -1419,7 +1419,7 @@ namespace DallaDex
 			int result = 0;
 			try
 			{
-				textWrite = new XmlTextWriter(AppPath + "settings.xml", null);
+				textWrite = new XmlTextWriter(AppPath + "Settings.xml", null);
 				textWrite.Formatting = Formatting.Indented;
 				//Start
 				textWrite.WriteStartElement("Settings");
@@ -1964,6 +1964,7 @@ namespace DallaDex
             // Settings change only on OK, and are then pushed to the converter defaults.
             if (frmOptions.ShowDialog(this) == DialogResult.OK)
             {
+                sParams = frmOptions.SaveParams;
                 Settings.JPGQuality = sParams.Quality;
                 Settings.JPGProgressive = sParams.Progressive;
                 Settings.JPGHuffman = sParams.OptimizeHuffmanTable;

@@ -77,13 +77,13 @@ namespace Accusoft.ThunderDotNet
 		static byte* low; static int lowUsed;
 
 		/// <summary>The file information keeps its description as a 32-bit address: the texts are
-		/// kept in a block below 4 GB (MAP_32BIT), or left out (0) where none can be had.</summary>
+		/// kept in a block asked for below 4 GB, or left out (0) where none can be had there.</summary>
 		static uint LowStr(string s)
 		{
 			if (low == null)
 			{
 				IntPtr p = IntPtr.Zero;
-				try { p = mmap(IntPtr.Zero, (UIntPtr)4096, 3, 0x22 | 0x40, -1, IntPtr.Zero); } catch (Exception) { }
+				try { p = mmap(new IntPtr(0x40000000), (UIntPtr)4096, 3, 0x22, -1, IntPtr.Zero); } catch (Exception) { }
 				if (p == IntPtr.Zero || p == new IntPtr(-1) || (ulong)p > uint.MaxValue) return 0;
 				low = (byte*)p;
 			}
