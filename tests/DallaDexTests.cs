@@ -212,5 +212,99 @@ namespace Tests
 			Array.Sort(rows, new General.FileSortList(2, -1));
 			Assert.Equal(new[] { folder, big, small }, rows.Select(r => r.Tag).ToArray());
 		}
+
+		#region File operations through the shell's SHFileOperation
+
+		static void Select(ListView lv, params string[] names)
+		{
+			foreach (ListViewItem i in lv.Items) i.Selected = names.Contains(i.Text);
+		}
+
+		static void InFolder(string dir, Action<frmMain, ListView> body)
+		{
+			WithMain(main =>
+			{
+				Ui.Get<ExpTree>(main, "ShellFolders").ExpandANode(dir);
+				Application.DoEvents();
+				body(main, Ui.Get<ListView>(main, "lvFiles"));
+			});
+		}
+
+		[Fact]
+		public void DeleteRemovesTheSelectedImages()
+		{
+			string dir = Ui.Folder();
+			Ui.Image(dir, "a.png", 5, 5, Color.Red);
+			Ui.Image(dir, "b.png", 5, 5, Color.Red);
+			InFolder(dir, (main, lv) =>
+			{
+				Select(lv, "a.png");
+				Ui.Call(main, "mnuDelete_Click", main, EventArgs.Empty);
+				Assert.Equal(new[] { "b.png" }, Names(lv));
+			});
+			Assert.False(File.Exists(Path.Combine(dir, "a.png")));
+		}
+
+		void Paste(string from, string to, string menu, params string[] names)
+		{
+			InFolder(from, (main, lv) =>
+			{
+				Select(lv, names);
+				Ui.Call(main, "mnuCopy_Click", Ui.Get<MenuItem>(main, menu), EventArgs.Empty);
+				Ui.Get<ExpTree>(main, "ShellFolders").ExpandANode(to);
+				Application.DoEvents();
+				Ui.Call(main, "mnuPaste_Click", main, EventArgs.Empty);
+			});
+		}
+
+		[Fact]
+		public void CopyAndPasteIntoAnotherFolder()
+		{
+			string dir = Ui.Folder(), other = Ui.Folder();
+			Ui.Image(dir, "a.png", 5, 5, Color.Red);
+			Ui.Image(dir, "b.png", 5, 5, Color.Red);
+			Paste(dir, other, "mnuCopy", "a.png", "b.png");
+			Assert.True(File.Exists(Path.Combine(other, "a.png")) && File.Exists(Path.Combine(other, "b.png")));
+			Assert.True(File.Exists(Path.Combine(dir, "a.png")) && File.Exists(Path.Combine(dir, "b.png")));
+		}
+
+		[Fact]
+		public void CutAndPasteMoves()
+		{
+			string dir = Ui.Folder(), other = Ui.Folder();
+			Ui.Image(dir, "a.png", 5, 5, Color.Red);
+			Ui.Image(dir, "b.png", 5, 5, Color.Red);
+			Paste(dir, other, "mnuCut", "a.png", "b.png");
+			Assert.True(File.Exists(Path.Combine(other, "a.png")) && File.Exists(Path.Combine(other, "b.png")));
+			Assert.False(File.Exists(Path.Combine(dir, "a.png")) || File.Exists(Path.Combine(dir, "b.png")));
+		}
+
+		[Fact]
+		public void PasteIntoTheSameFolderMakesCopiesWithNewNames()
+		{
+			string dir = Ui.Folder();
+			string a = Ui.Image(dir, "a.png", 5, 5, Color.Red);
+			Paste(dir, dir, "mnuCopy", "a.png");
+			Assert.Equal(File.ReadAllBytes(a), File.ReadAllBytes(Path.Combine(dir, "a (2).png")));
+		}
+
+		[Fact]
+		public void RenameGivesTheNewNameButNeverOverwrites()
+		{
+			string dir = Ui.Folder();
+			Ui.Image(dir, "a.png", 5, 5, Color.Red);
+			string b = Ui.Image(dir, "b.png", 7, 7, Color.Blue);
+			byte[] before = File.ReadAllBytes(b);
+			InFolder(dir, (main, lv) =>
+			{
+				Ui.Call(main, "RenameFile", dir + "\\a.png", dir + "\\c.png");
+				Assert.Contains("c.png", Names(lv));
+				Ui.Call(main, "RenameFile", dir + "\\c.png", dir + "\\b.png");
+			});
+			Assert.True(File.Exists(Path.Combine(dir, "c.png")));
+			Assert.Equal(before, File.ReadAllBytes(b));
+		}
+
+		#endregion
 	}
 }
