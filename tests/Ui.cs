@@ -16,7 +16,7 @@ namespace Tests
 {
 	/// <summary>
 	/// Runs form code on an STA thread of its own; every modal dialog that opens meanwhile is
-	/// handed to the handler (and closed when the handler leaves it open).
+	/// handed to the handler (and cancelled when the handler leaves it open).
 	/// </summary>
 	public static class Ui
 	{
@@ -35,8 +35,13 @@ namespace Tests
 						{
 							handled.Add(f);
 							seen.Add(f.GetType().Name + ":" + f.Text);
-							if (dialog != null) dialog(f);
-							if (!f.IsDisposed && f.Visible) f.Close();
+							// Outside the tick, so that dialogs the handler opens are handled too;
+							// DialogResult ends a modal loop as its own Close button does.
+							f.BeginInvoke((MethodInvoker)delegate
+							{
+								if (dialog != null) dialog(f);
+								if (!f.IsDisposed && f.Visible) f.DialogResult = DialogResult.Cancel;
+							});
 						}
 				};
 				timer.Start();

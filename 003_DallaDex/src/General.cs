@@ -125,8 +125,7 @@ namespace DallaDex
 		#region Input checks and menus
 
 		/// <summary>
-		/// True when the box holds a whole number from min to max; otherwise tells the user and
-		/// puts the focus back in the box.
+		/// True when the box holds a whole number from min to max; otherwise tells the user.
 		/// </summary>
 		public static bool IsInteger(Form owner, string title, TextBox txt, int min, int max)
 		{
@@ -134,7 +133,6 @@ namespace DallaDex
 			if (int.TryParse(txt.Text.Trim(), out value) && value >= min && value <= max) return true;
 			MessageBox.Show(owner, "Please enter a whole number from " + min + " to " + max + ".", title,
 				MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-			txt.Focus();
 			return false;
 		}
 

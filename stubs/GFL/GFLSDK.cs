@@ -75,6 +75,7 @@ namespace Accusoft.ThunderDotNet
 
 		[DllImport("libc")] static extern IntPtr mmap(IntPtr addr, UIntPtr length, int prot, int flags, int fd, IntPtr offset);
 		static byte* low; static int lowUsed;
+		static readonly Dictionary<string, uint> lowStrings = new Dictionary<string, uint>();
 
 		/// <summary>The file information keeps its description as a 32-bit address: the texts are
 		/// kept in a block asked for below 4 GB, or left out (0) where none can be had there.</summary>
@@ -87,7 +88,10 @@ namespace Accusoft.ThunderDotNet
 				if (p == IntPtr.Zero || p == new IntPtr(-1) || (ulong)p > uint.MaxValue) return 0;
 				low = (byte*)p;
 			}
-			uint at = (uint)(low + lowUsed);
+			uint at;
+			if (lowStrings.TryGetValue(s, out at)) return at;
+			if (lowUsed + s.Length + 1 > 4096) return 0;
+			lowStrings[s] = at = (uint)(low + lowUsed);
 			foreach (char c in s) low[lowUsed++] = (byte)c;
 			low[lowUsed++] = 0;
 			return at;
