@@ -305,6 +305,24 @@ namespace Tests
 			Assert.Equal(before, File.ReadAllBytes(b));
 		}
 
+		[Fact]
+		public void EditMenuOffersPasteOnlyAfterCopy()
+		{
+			string dir = Ui.Folder();
+			Ui.Image(dir, "a.png", 5, 5, Color.Red);
+			InFolder(dir, (main, lv) =>
+			{
+				MenuItem paste = Ui.Get<MenuItem>(main, "mnuPaste");
+				Clipboard.Clear();
+				Ui.Call(main, "mnuEdit_Popup", main, EventArgs.Empty);
+				Assert.False(paste.Enabled);
+				Select(lv, "a.png");
+				Ui.Call(main, "mnuCopy_Click", Ui.Get<MenuItem>(main, "mnuCopy"), EventArgs.Empty);
+				Ui.Call(main, "mnuEdit_Popup", main, EventArgs.Empty);
+				Assert.True(paste.Enabled && Ui.Get<MenuItem>(main, "mnuRename").Enabled);
+			});
+		}
+
 		#endregion
 	}
 }

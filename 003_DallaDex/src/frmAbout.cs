@@ -16,7 +16,7 @@ namespace DallaDex
 		public frmAbout()
 		{
 			InitializeComponent();
-			lblVersion.Text = "Version " + Application.ProductVersion;
+			lblVersion.Text = "Version " + typeof(frmAbout).Assembly.GetName().Version.ToString(2);
 		}
 
 		private void InitializeComponent()

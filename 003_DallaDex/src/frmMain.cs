@@ -2315,7 +2315,7 @@ namespace DallaDex
 
 		private void mnuPaste_Click(object sender, System.EventArgs e)
 		{
-			IDataObject iData = Clipboard.GetDataObject();
+			IDataObject iData = Clipboard.GetDataObject() ?? new DataObject();
 			String[] files;
 			// Without a "Preferred DropEffect" entry on the clipboard, paste does nothing. That
 			// holds even when file names are present.
@@ -2421,7 +2421,7 @@ namespace DallaDex
 			// Rename needs exactly one selected item.
 			mnuRename.Enabled = (lvFiles.SelectedItems.Count == 1);
 
-			IDataObject iData = Clipboard.GetDataObject();
+			IDataObject iData = Clipboard.GetDataObject() ?? new DataObject();
 			MemoryStream ms = (MemoryStream)iData.GetData("Preferred DropEffect");
 			// Paste is offered only when the clipboard carries a drop effect.
 			mnuPaste.Enabled = (ms != null);
