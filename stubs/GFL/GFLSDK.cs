@@ -595,8 +595,7 @@ namespace Accusoft.ThunderDotNet
 			Px p = new Px(src);
 			int min = 255, max = 0;
 			for (int i = 0; i < p.D.Length; i++) if (i % 4 != 3) { min = Math.Min(min, p.D[i]); max = Math.Max(max, p.D[i]); }
-			if (max <= min) return Store(src, dst, p);
-			return Lut(src, dst, v => (v - min) * 255.0 / (max - min));
+			return Lut(src, dst, v => max <= min ? v : (v - min) * 255.0 / (max - min));
 		}
 
 		public static int gflFlipHorizontal(GFL_BITMAP* src, GFL_BITMAP** dst) { return Map(src, dst, src->Width, src->Height, (x, y, w, h) => new PointF(w - 1 - x, y), null); }
