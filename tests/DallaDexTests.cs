@@ -15,13 +15,6 @@ namespace Tests
 {
 	public class DallaDexTests
 	{
-		static DallaDexTests()
-		{
-			// As Main does before any form opens.
-			int error = 0;
-			frmMain.imgConverter = General.imgConverter = new Conv(ref error);
-		}
-
 		/// <summary>Shows the main window (behind the licence nag) and runs body on it.</summary>
 		static List<string> WithMain(Action<frmMain> body, Action<Form> dialog = null)
 		{

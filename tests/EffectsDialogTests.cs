@@ -14,12 +14,6 @@ namespace Tests
 {
 	public class EffectsDialogTests
 	{
-		static EffectsDialogTests()
-		{
-			int error = 0;
-			if (frmMain.imgConverter == null) frmMain.imgConverter = General.imgConverter = new ConverterDLL.Converter(ref error);
-		}
-
 		/// <summary>Opens the dialog for the effect as the menus do; act runs once it is shown.</summary>
 		static List<string> Dialog(string effect, List<string> files, Action<frmEffects> act)
 		{

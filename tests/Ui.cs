@@ -20,6 +20,13 @@ namespace Tests
 	/// </summary>
 	public static class Ui
 	{
+		static Ui()
+		{
+			// The program's converter, as Main makes it before any form opens.
+			int error = 0;
+			DallaDex.frmMain.imgConverter = DallaDex.General.imgConverter = new ConverterDLL.Converter(ref error);
+		}
+
 		public static List<string> Run(Action body, Action<Form> dialog = null)
 		{
 			Exception error = null;
