@@ -224,7 +224,7 @@ namespace Accusoft.ThunderDotNet
 			public Px(int w, int h) { W = w; H = h; D = new byte[w * h * 4]; }
 			public Px(GFL_BITMAP* b) : this(b->Width, b->Height) { Marshal.Copy((IntPtr)b->Data, D, 0, D.Length); }
 			public int I(int x, int y) { x = x < 0 ? 0 : x >= W ? W - 1 : x; y = y < 0 ? 0 : y >= H ? H - 1 : y; return (y * W + x) * 4; }
-			public Px Blank() { Px p = new Px(W, H); Buffer.BlockCopy(D, 0, p.D, 0, D.Length); return p; }
+			public Px Copy() { Px p = new Px(W, H); Buffer.BlockCopy(D, 0, p.D, 0, D.Length); return p; }
 		}
 
 		static byte Clamp(double v) { return v <= 0 ? (byte)0 : v >= 255 ? (byte)255 : (byte)(v + 0.5); }
@@ -717,7 +717,7 @@ namespace Accusoft.ThunderDotNet
 		{
 			if (src == null || src->Data == null) return ERR_BITMAP;
 			if (size < 1) return ERR_PARAMETERS;
-			Px s = new Px(src), p = s.Blank();
+			Px s = new Px(src), p = s.Copy();
 			int lo = -(size - 1) / 2, hi = size / 2;
 			byte[] v = new byte[size * size];
 			for (int y = 0; y < s.H; y++)
@@ -758,7 +758,7 @@ namespace Accusoft.ThunderDotNet
 		static int Convolve(GFL_BITMAP* src, GFL_BITMAP** dst, double[] k, int n, int lo, double amount, double bias)
 		{
 			if (src == null || src->Data == null) return ERR_BITMAP;
-			Px s = new Px(src), p = s.Blank();
+			Px s = new Px(src), p = s.Copy();
 			double sum = 0;
 			foreach (double w in k) sum += w;
 			if (Math.Abs(sum) < 1e-9) sum = 1;
