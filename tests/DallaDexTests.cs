@@ -213,14 +213,38 @@ namespace Tests
 			foreach (ListViewItem i in lv.Items) i.Selected = names.Contains(i.Text);
 		}
 
-		static void InFolder(string dir, Action<frmMain, ListView> body)
+		static void InFolder(string dir, Action<frmMain, ListView> body, Action<Form> dialog = null)
 		{
 			WithMain(main =>
 			{
 				Ui.Get<ExpTree>(main, "ShellFolders").ExpandANode(dir);
 				Application.DoEvents();
 				body(main, Ui.Get<ListView>(main, "lvFiles"));
+			}, dialog);
+		}
+
+		[Fact]
+		public void AnEffectUnderTheSizeSortLeavesOneRowPerFile()
+		{
+			string dir = Ui.Folder();
+			string big = Ui.Image(dir, "big.png", 300, 200, Color.Red);
+			Ui.Image(dir, "small.png", 60, 40, Color.Red);
+			InFolder(dir, (main, lv) =>
+			{
+				Ui.Call(main, "mnuSortTypes_Click", Ui.Get<MenuItem>(main, "mnuSortBySize"), EventArgs.Empty);
+				Assert.Equal(new[] { "small.png", "big.png" }, Names(lv));
+				Select(lv, "big.png");
+				Ui.Get<MenuItem>(main, "mnuEffects").MenuItems.Cast<MenuItem>().First(m => m.Text == "Resize").PerformClick();
+				Assert.Equal(new[] { "small.png", "big.png" }, Names(lv));
+			}, f =>
+			{
+				if (!(f is frmEffects)) return;
+				Ui.Get<RadioButton>(f, "rbResizeExact").Checked = true;
+				Ui.Get<TextBox>(f, "txtResizeEW").Text = "8";
+				Ui.Get<TextBox>(f, "txtResizeEH").Text = "6";
+				Ui.Get<Button>(f, "btnApply").PerformClick();
 			});
+			using (Bitmap b = new Bitmap(big)) Assert.Equal(8, b.Width);
 		}
 
 		[Fact]

@@ -68,6 +68,22 @@ namespace Tests
 			Assert.Equal(before, File.ReadAllBytes(png));
 		}
 
+		[Fact]
+		public void ASecondShowOfTheSameDialogHasTheSizeOfTheFirst()
+		{
+			List<string> files = new List<string> { Ui.Image(Ui.Folder(), "s.png", 8, 8, Color.Red) };
+			List<Size> sizes = new List<Size>();
+			Ui.Run(() =>
+			{
+				frmEffects dialog = new frmEffects();
+				dialog.imgConverter = frmMain.imgConverter;
+				dialog.StartForm(null, "negative", files);
+				dialog.StartForm(null, "convert", files);
+			}, f => sizes.Add(f.Size));
+			Assert.Equal(2, sizes.Count);
+			Assert.Equal(sizes[0], sizes[1]);
+		}
+
 		static string XdoSearch(string name, int tries = 60)
 		{
 			for (int i = 0; i < tries; i++)

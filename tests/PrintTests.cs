@@ -49,7 +49,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PrintsThreeImagesTwoPerPageToThePdfQueue()
+		public void PrintsThreeImagesTwoPerPageToThePdfQueueAfterAPreview()
 		{
 			string dir = Ui.Folder();
 			List<string> files = new[] { Color.Red, Color.Green, Color.Blue }.Select((c, i) => Ui.Image(dir, i + ".png", 60, 40, c)).ToList();
@@ -62,6 +62,8 @@ namespace Tests
 				print.Show();
 				Application.DoEvents();
 				Ui.Get<RadioButton>(print, "rbImg2").Checked = true;
+				// The preview leaves the document's own controller for Print.
+				Ui.Get<Button>(print, "btnPrintPreview").PerformClick();
 				Ui.Get<Button>(print, "btnPrint").PerformClick();
 			});
 			string pdf = null;

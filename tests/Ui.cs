@@ -41,6 +41,8 @@ namespace Tests
 						if (f.Modal && f.Visible && !handled.Contains(f))
 						{
 							handled.Add(f);
+							// A dialog shown again after it closed is handed to the handler again.
+							f.VisibleChanged += (o, a) => { if (!f.Visible) handled.Remove(f); };
 							seen.Add(f.GetType().Name + ":" + f.Text);
 							// Outside the tick, so that dialogs the handler opens are handled too;
 							// DialogResult ends a modal loop as its own Close button does.

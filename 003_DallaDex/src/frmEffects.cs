@@ -2115,7 +2115,12 @@ namespace DallaDex
 		#region Events
 		private void frmEffects_Load(object sender, System.EventArgs e)
 		{
+			// Only the first show scales the form for its font (wider under Mono than the
+			// designer's); StartForm gives every later show the size that first show reached.
+			if (loadedSize.IsEmpty) loadedSize = this.Size;
 		}
+
+		private Size loadedSize;
 
 		// Update Image
 		private void cboImage_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -2214,7 +2219,7 @@ namespace DallaDex
 			imgUpdate();
 			cboImage.Focus();
 			
-			this.Size = new Size(528, 408);
+			this.Size = loadedSize.IsEmpty ? new Size(528, 408) : loadedSize;
 			// ShowDialog blocks until the dialog closes, so all setup must come before it.
 			if(parent != null) this.ShowDialog(parent);
 			else this.ShowDialog();

@@ -234,7 +234,10 @@ namespace DallaDex
         private void btnPrintPreview_Click(object sender, EventArgs e)
         {
             PreparePrint();
+            // The preview puts its own controller on the document; Print needs the one it had.
+            PrintController controller = printDoc.PrintController;
             dlgPrintPreview.ShowDialog(this);
+            printDoc.PrintController = controller;
         }
 
         /// <summary>

@@ -26,8 +26,11 @@ namespace ExpTreeLib
 		public bool IsDisk { get; private set; }
 		public bool IsFileSystem { get { return special != ShellDll.CSIDL.DRIVES; } }
 		public bool IsFolder { get; private set; }
-		public long Length { get { return IsFolder ? 0 : new FileInfo(Path).Length; } }
-		public DateTime LastWriteTime { get { return IsFolder ? Directory.GetLastWriteTime(Path) : File.GetLastWriteTime(Path); } }
+		// Like a shell item, an item keeps the size and date it had when it was made.
+		public long Length { get; private set; }
+		public DateTime LastWriteTime { get; private set; }
+		// The items already handed back for this folder's sub-folders and files, by path.
+		internal Hashtable dirs = new Hashtable(), files = new Hashtable();
 
 		public string TypeName
 		{
@@ -50,15 +53,30 @@ namespace ExpTreeLib
 				case ShellDll.CSIDL.PERSONAL: Path = Environment.GetFolderPath(Environment.SpecialFolder.Personal); DisplayName = "My Documents"; break;
 				default: Path = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory); DisplayName = "Desktop"; break;
 			}
+			LastWriteTime = Directory.GetLastWriteTime(Path);
 		}
 
 		public CShItem(string path)
 		{
-			if (path == MyComputerPath) { special = ShellDll.CSIDL.DRIVES; Path = path; DisplayName = strMyComputer; IsFolder = true; return; }
 			Path = path;
-			IsFolder = Directory.Exists(path);
-			IsDisk = IsFolder && System.IO.Path.GetPathRoot(path) == path;
-			DisplayName = IsDisk ? path : System.IO.Path.GetFileName(path.TrimEnd(System.IO.Path.DirectorySeparatorChar));
+			if (path == MyComputerPath) { special = ShellDll.CSIDL.DRIVES; DisplayName = strMyComputer; IsFolder = true; }
+			else
+			{
+				IsFolder = Directory.Exists(path);
+				IsDisk = IsFolder && System.IO.Path.GetPathRoot(path) == path;
+				DisplayName = IsDisk ? path : System.IO.Path.GetFileName(path.TrimEnd(System.IO.Path.DirectorySeparatorChar));
+			}
+			if (IsFolder) LastWriteTime = Directory.GetLastWriteTime(path);
+			else if (File.Exists(path)) { FileInfo info = new FileInfo(path); Length = info.Length; LastWriteTime = info.LastWriteTime; }
+		}
+
+		/// <summary>The item already handed back for path, else a new one; seen collects the
+		/// items of this enumeration, so a gone path is dropped and comes back as a new item.</summary>
+		static CShItem Known(Hashtable known, Hashtable seen, string path, Func<CShItem> make)
+		{
+			CShItem item = (CShItem)known[path] ?? make();
+			seen[path] = item;
+			return item;
 		}
 
 		/// <summary>Sub-folders; the Desktop also holds My Computer and My Documents, and My
@@ -66,34 +84,40 @@ namespace ExpTreeLib
 		public ArrayList GetDirectories(bool hidden)
 		{
 			ArrayList list = new ArrayList();
+			Hashtable seen = new Hashtable();
 			if (special == ShellDll.CSIDL.DRIVES)
 			{
 				foreach (DriveInfo d in DriveInfo.GetDrives())
-					if (d.DriveType == DriveType.Fixed || d.RootDirectory.FullName == "/") list.Add(new CShItem(d.RootDirectory.FullName));
-				return list;
+					if (d.DriveType == DriveType.Fixed || d.RootDirectory.FullName == "/") list.Add(Known(dirs, seen, d.RootDirectory.FullName, () => new CShItem(d.RootDirectory.FullName)));
 			}
-			if (special == ShellDll.CSIDL.DESKTOP)
+			else
 			{
-				list.Add(new CShItem(ShellDll.CSIDL.DRIVES));
-				list.Add(new CShItem(ShellDll.CSIDL.PERSONAL));
+				if (special == ShellDll.CSIDL.DESKTOP)
+				{
+					list.Add(Known(dirs, seen, MyComputerPath, () => new CShItem(ShellDll.CSIDL.DRIVES)));
+					list.Add(Known(dirs, seen, "::PERSONAL", () => new CShItem(ShellDll.CSIDL.PERSONAL)));
+				}
+				try
+				{
+					if (Directory.Exists(Path))
+						foreach (string dir in Directory.GetDirectories(Path))
+							if (hidden || (new DirectoryInfo(dir).Attributes & FileAttributes.Hidden) == 0 && !System.IO.Path.GetFileName(dir).StartsWith("."))
+								list.Add(Known(dirs, seen, dir, () => new CShItem(dir)));
+				}
+				catch (Exception) { }
 			}
-			if (!Directory.Exists(Path)) return list;
-			try
-			{
-				foreach (string dir in Directory.GetDirectories(Path))
-					if (hidden || (new DirectoryInfo(dir).Attributes & FileAttributes.Hidden) == 0 && !System.IO.Path.GetFileName(dir).StartsWith("."))
-						list.Add(new CShItem(dir));
-			}
-			catch (Exception) { }
+			dirs = seen;
 			return list;
 		}
 
 		public ArrayList GetFiles()
 		{
 			ArrayList list = new ArrayList();
-			if (special == ShellDll.CSIDL.DRIVES || !Directory.Exists(Path)) return list;
-			try { foreach (string file in Directory.GetFiles(Path)) list.Add(new CShItem(file)); }
-			catch (Exception) { }
+			Hashtable seen = new Hashtable();
+			if (special != ShellDll.CSIDL.DRIVES && Directory.Exists(Path))
+				try { foreach (string file in Directory.GetFiles(Path)) list.Add(Known(files, seen, file, () => new CShItem(file))); }
+				catch (Exception) { }
+			files = seen;
 			return list;
 		}
 
@@ -165,6 +189,9 @@ namespace ExpTreeLib
 			tree.AfterSelect += (s, e) =>
 			{
 				CShItem item = (CShItem)e.Node.Tag;
+				// A folder opened anew is read anew, as the shell does.
+				item.dirs.Clear();
+				item.files.Clear();
 				if (ExpTreeNodeSelected != null) ExpTreeNodeSelected(item.Path, item);
 			};
 			Controls.Add(tree);
