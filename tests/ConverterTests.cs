@@ -242,6 +242,30 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AutomaticCorrectionsKeepHueNeutralGreysAndPaddedRows()
+		{
+			Bitmap greens = Solid(3, 1, Color.FromArgb(30, 30, 30));
+			greens.SetPixel(1, 0, Color.FromArgb(60, 160, 60));
+			greens.SetPixel(2, 0, Color.FromArgb(230, 230, 230));
+			Color green = At(Run(fx.AutoColors, greens), 1, 0);
+			Assert.True(green.G > green.R + 40 && green.G > green.B + 40, green.ToString());
+
+			Bitmap greys = Solid(3, 1, Color.Black);
+			greys.SetPixel(1, 0, Color.FromArgb(128, 128, 128));
+			greys.SetPixel(2, 0, Color.White);
+			for (int x = 0; x < 3; x++)
+			{
+				Color c = At(Run(fx.AutoWhiteBalance, greys), x, 0);
+				Assert.True(Math.Abs(c.R - c.G) <= 1 && Math.Abs(c.G - c.B) <= 1, c.ToString());
+			}
+
+			// Rows of 5 pixels are 15 bytes, padded to 16 in the bitmap.
+			Image smooth = fx.ImageDenoising(Solid(5, 5, Color.FromArgb(100, 150, 200)), 0, -1, -1, -1, -1, 0, 0, 0, true);
+			Same(Color.FromArgb(100, 150, 200), At(smooth, 4, 4), 2);
+			Same(Color.FromArgb(100, 150, 200), At(smooth, 0, 2), 2);
+		}
+
+		[Fact]
 		public void ConvertInMemoryShowsTheFormatsLoss()
 		{
 			Bitmap src = Solid(16, 16, Color.White);

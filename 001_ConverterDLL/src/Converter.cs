@@ -308,6 +308,7 @@ namespace ConverterDLL
 			IntPtr tmp = Marshal.StringToHGlobalAnsi(save_params.FormatName);
 			cbuf = (sbyte*)tmp.ToPointer();
 			gfl_save_params->FormatIndex = GFL.gflGetFormatIndexByName(cbuf);
+			Marshal.FreeHGlobal(tmp);
 			gfl_save_params->Compression = (short)save_params.Compression;
 			gfl_save_params->Quality = (short)save_params.Quality;
 			gfl_save_params->CompressionLevel = (short)save_params.CompressionLevel;
@@ -336,7 +337,9 @@ namespace ConverterDLL
 
 		unsafe private int ChangeColorDepthEx(GFL.GFL_BITMAP* src_bmp, ColorDepth Dept, Dither method)
 		{
-			int ret = GFL.gflChangeColorDepth(src_bmp, &src_bmp, (int)Dept, (int)method);
+			// A null destination makes the library convert src_bmp itself, so the caller's bitmap
+			// changes.
+			int ret = GFL.gflChangeColorDepth(src_bmp, null, (int)Dept, (int)method);
 			if (ret == 0)
 				src_bmp->ColorUsed = (uint)(GFL.gflGetNumberOfColorsByColorModel((int)Dept));
 			return ret;
@@ -346,7 +349,9 @@ namespace ConverterDLL
 		{
 			IntPtr ptr = Marshal.StringToHGlobalAnsi(src);
 			sbyte* _src = (sbyte*)ptr.ToPointer();
-			return _GetExifData(_src, ref exifData, categories);
+			int ret = _GetExifData(_src, ref exifData, categories);
+			Marshal.FreeHGlobal(ptr);
+			return ret;
 		}
 
 		unsafe private int _GetExifData(sbyte* _src, ref EXIF_DATA exifData, ExifEntryCategory categories)
@@ -785,11 +790,11 @@ namespace ConverterDLL
 				double var_G = var_Y * (double)1.8758 - var_X * 0.9689 + var_Z * 0.0415;
 				double var_B = var_X * 0.0557 - var_Y * 0.2040 + var_Z * (double)1.0570;
 				double offRGB = 0.0031308;
-				if (var_R > offRGB) var_R = System.Math.Pow(var_R, 1 / 2.4) * 1.055 - 0.065;
+				if (var_R > offRGB) var_R = System.Math.Pow(var_R, 1 / 2.4) * 1.055 - 0.055;
 				else var_R = var_R * 12.92;
-				if (var_G > offRGB) var_G = System.Math.Pow(var_G, 1 / 2.4) * 1.005 - 0.065;
+				if (var_G > offRGB) var_G = System.Math.Pow(var_G, 1 / 2.4) * 1.055 - 0.055;
 				else var_G = var_G * 12.92;
-				if (var_B > offRGB) var_B = System.Math.Pow(var_B, 1 / 2.4) * 1.005 - 0.065;
+				if (var_B > offRGB) var_B = System.Math.Pow(var_B, 1 / 2.4) * 1.055 - 0.055;
 				else var_B = var_B * 12.92;
 
 				if (var_R > 1) var_R = 1;
@@ -829,19 +834,19 @@ namespace ConverterDLL
 			private DataLab[] datalab;
 			private Bitmap imgCurrent;
 
-			private unsafe void imagetoarray(byte* src, float[] dest, int N)
+			private unsafe void imagetoarray(byte* src, float[] dest, int N, int rowBytes, int stride)
 			{
 				int i = 0;
 				if (i < N)
 					do
 					{
-						dest[i] = src[i];
+						dest[i] = src[i / rowBytes * stride + i % rowBytes];
 						++i;
 					}
 					while (i < N);
 			}
 
-			private unsafe void arraytoimage(byte* dest, float[] src, int N)
+			private unsafe void arraytoimage(byte* dest, float[] src, int N, int rowBytes, int stride)
 			{
 				int i = 0;
 				if (i < N)
@@ -852,7 +857,7 @@ namespace ConverterDLL
 						byte bt;
 						// Clamps to 0 to 255 and rounds to nearest before storing as a byte.
 						bt = t < 0 ? (byte)0 : (t >= 255 ? (byte)255 : (byte)(t+0.5));
-						dest[i] = bt;
+						dest[i / rowBytes * stride + i % rowBytes] = bt;
 						++i;						
 					}
 					while (i < N);
@@ -873,9 +878,10 @@ namespace ConverterDLL
 				IntPtr pixelIPtr1 = bitmapData.Scan0;
 				imgPtr = (byte*)pixelIPtr1.ToPointer();
 
-				// Treats the locked 24bpp rows as one contiguous run of width*height*3 bytes.
+				// Reads width*3 bytes from each locked 24bpp row and skips the row padding up to the
+				// stride.
 				int linecopy = src.Width * src.Height * 3;
-				imagetoarray(imgPtr, array, linecopy);
+				imagetoarray(imgPtr, array, linecopy, src.Width * 3, bitmapData.Stride);
 
 
 				bitmap.UnlockBits(bitmapData);
@@ -895,7 +901,7 @@ namespace ConverterDLL
 				IntPtr pixelIPtr1 = bitmapData.Scan0;
 				byte* imgPtr = (byte*)pixelIPtr1.ToPointer();
 
-				arraytoimage(imgPtr, src, bitmap.Width * bitmap.Height * 3);
+				arraytoimage(imgPtr, src, bitmap.Width * bitmap.Height * 3, bitmap.Width * 3, bitmapData.Stride);
 
 				bitmap.UnlockBits(bitmapData);
 				return bitmap;
@@ -1517,6 +1523,8 @@ namespace ConverterDLL
 				Graphics g = Graphics.FromImage((Image)original);
 				Rectangle r = new Rectangle(0, 0, b.Width, b.Height);
 				g.DrawImage(b, r, 0, 0, b.Width, b.Height, GraphicsUnit.Pixel, ia);
+				g.Dispose();
+				ia.Dispose();
 			}
 
 			unsafe public void InitAutoEffects(Image img, PixelFormat pixelFormat)
@@ -1527,7 +1535,8 @@ namespace ConverterDLL
 				{
 					Bitmap img_new = new Bitmap(img.Width, img.Height, pixelFormat);
 					imgCurrent = img_new;
-					Graphics.FromImage(img_new).DrawImage(img, 0, 0, img.Width, img.Height);
+					using (Graphics g = Graphics.FromImage(img_new))
+						g.DrawImage(img, 0, 0, img.Width, img.Height);
 				}
 				else
 					imgCurrent = (Bitmap)img.Clone();
@@ -1794,9 +1803,9 @@ namespace ConverterDLL
 					do
 					{
 						datackd = datahsl;
-						// Hue is rescaled by 1/512 and S and L by 1/256 to get back to FromHSL's 0
+						// Hue is rescaled by 1/510 and S and L by 1/256 to get back to FromHSL's 0
 						// to 1 inputs. Only S and L pass through the clipped lookup tables.
-						daata[i].FromHSL(datackd[i].H * (1.0 / 512), lut_S[(uint)datackd[i].S] * (1.0 / 256), lut_L[(uint)datackd[i].L] * (1.0 / 256));
+						daata[i].FromHSL(datackd[i].H * (1.0 / 510), lut_S[(uint)datackd[i].S] * (1.0 / 256), lut_L[(uint)datackd[i].L] * (1.0 / 256));
 						i = i + 1;
 						daata = data;
 					}
@@ -1958,10 +1967,9 @@ namespace ConverterDLL
 				for (i = 0; i < datalength; i++)
 				{
 					rgbtohsl(data[i].R, data[i].G, data[i].B, ref H, ref S, ref L);
-					// Hue in degrees times 255 mostly exceeds 255, and RoundToByte clamps it to 0
-					// to 255. Grey's -1 becomes 0.
-					val = RoundToByte(H * 255);
-					datahsl[i].H = RoundToByte(H * 255);
+					// Hue in degrees is spread over the 510 hue bins, 0 to 509. Grey's -1 becomes 0.
+					val = (int)(Math.Max(H, 0) * 510 / 360);
+					datahsl[i].H = val;
 					val3 = (int)RoundToByte(S * 255);
 					datahsl[i].S = RoundToByte(S * 255);
 					val4 = (int)RoundToByte(L * 255);
