@@ -23,6 +23,15 @@ namespace Tests
 			Assert.Equal(date.ToLongDateString() + " - " + date.ToLongTimeString(), p["Date and time of original data generation"]);
 			Assert.Equal("[Unreadable data]", p["Maker Note"]);
 			Assert.Equal("ABC123", p["a420"]);
+
+			// A camera that never set its clock writes the date blank.
+			string blank = Path.GetTempFileName();
+			string bytes = Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(Jpeg));
+			File.WriteAllBytes(blank, Encoding.GetEncoding(28591).GetBytes(bytes.Replace("2004:05:17 14:03:59", "    :  :     :  :  ")));
+			p = ExifReader.GetReadableProperties(blank);
+			Assert.Equal("    :  :     :  :  ", p["Date and time of original data generation"]);
+			Assert.Equal("TestCam", p["Equipment manufacturer"]);
+			File.Delete(blank);
 		}
 
 		[Fact]

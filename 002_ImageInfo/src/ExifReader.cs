@@ -166,8 +166,10 @@ namespace ImageInfo
 					case "Date and time of original data generation" :
 					case "Date and time of digital data generation" :
 					case "Thumbnail Date Time" :
-						// Throws a FormatException if the value is not in the EXIF date layout.
-						DateTime date = ExifConversion.StringToDate(value);
+						// A value not in the EXIF date layout, such as a blank date, is shown as it is.
+						DateTime date;
+						try { date = ExifConversion.StringToDate(value); }
+						catch (FormatException) { return value; }
 						return date.ToLongDateString() + " - " + date.ToLongTimeString();
 					case "Maker Note" :
 					case "Chrominance Table" :

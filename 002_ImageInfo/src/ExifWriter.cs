@@ -26,9 +26,9 @@ namespace ImageInfo
 		/// <param name="text">The text to be inserted, if any.</param>
 		public static void SetImageDescription(string filePath, string text)
 		{
-			// Tag type 2 is ExifTypes.String. The length is the character count of the text, and
-			// non-ASCII characters become '?'.
-			SetProperty(filePath, 270, text.Length, 2, Encoding.ASCII.GetBytes(text));
+			// Tag type 2 is ExifTypes.String. The length is the character count of the text plus
+			// its closing NUL, and non-ASCII characters become '?'.
+			SetProperty(filePath, 270, text.Length + 1, 2, Encoding.ASCII.GetBytes(text + "\0"));
 		}
 
 		/// <summary>
@@ -41,7 +41,7 @@ namespace ImageInfo
 		/// <param name="text">The text to be inserted, if any.</param>
 		public static void SetArtist(string filePath, string text)
 		{
-			SetProperty(filePath, 315, text.Length, 2, Encoding.ASCII.GetBytes(text));
+			SetProperty(filePath, 315, text.Length + 1, 2, Encoding.ASCII.GetBytes(text + "\0"));
 		}
 
 		/// <summary>
@@ -54,7 +54,7 @@ namespace ImageInfo
 		/// <param name="text">The text to be inserted, if any.</param>
 		public static void SetCopyright(string filePath, string text)
 		{
-			SetProperty(filePath, 0x8298, text.Length, 2, Encoding.ASCII.GetBytes(text));
+			SetProperty(filePath, 0x8298, text.Length + 1, 2, Encoding.ASCII.GetBytes(text + "\0"));
 		}
 
 		/// <summary>
@@ -67,7 +67,7 @@ namespace ImageInfo
 		/// <param name="text">The text to be inserted, if any.</param>
 		public static void SetUserComment(string filePath, string text)
 		{
-			SetProperty(filePath, 0x9286, text.Length, 2, Encoding.ASCII.GetBytes(text));
+			SetProperty(filePath, 0x9286, text.Length + 1, 2, Encoding.ASCII.GetBytes(text + "\0"));
 		}
 
 		/// <summary>
@@ -78,9 +78,20 @@ namespace ImageInfo
 		public static void SetProperty(string filePath, int id, int length, short type, byte[] value)
 		{
 			Image image = new Bitmap(filePath);
-			image.SetPropertyItem(CreateProperty(id, length, type, value));
-			image.Save(filePath + "~");
-			image.Dispose(); image = null;
+			try
+			{
+				image.SetPropertyItem(CreateProperty(id, length, type, value));
+				image.Save(filePath + "~");
+			}
+			catch (Exception)
+			{
+				File.Delete(filePath + "~");
+				throw;
+			}
+			finally
+			{
+				image.Dispose(); image = null;
+			}
 
 			File.Delete(filePath);
 			File.Move(filePath + "~", filePath);
@@ -113,10 +124,9 @@ namespace ImageInfo
 				image.Dispose(); image = null;
 				return propertyDateOriginal;
 			}
-			catch (Exception)
+			finally
 			{
 				blank.Close(); blank = null;
-				throw;
 			}
 		}
 	}
