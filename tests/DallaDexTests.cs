@@ -71,6 +71,25 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ChoosingAnotherFolderBeforeTheIconsComeDoesNotHang()
+		{
+			string one = Ui.Folder(), two = Ui.Folder();
+			Ui.Image(one, "a.png", 5, 5, Color.Red);
+			Ui.Image(two, "b.png", 5, 5, Color.Red);
+			bool hung = false;
+			WithMain(main =>
+			{
+				ExpTree tree = Ui.Get<ExpTree>(main, "ShellFolders");
+				tree.ExpandANode(one);
+				// The first folder's icon pass waits for this thread; after 10 s the test frees it and fails.
+				using (new System.Threading.Timer(_ => { hung = true; Ui.Get<System.Threading.ManualResetEvent>(main, "EventFileList").Set(); }, null, 10000, -1))
+					tree.ExpandANode(two);
+				Assert.Equal(new[] { "b.png" }, Names(Ui.Get<ListView>(main, "lvFiles")));
+			});
+			Assert.False(hung);
+		}
+
+		[Fact]
 		public void ViewerZoomsStepsAndCloses()
 		{
 			string dir = Ui.Folder();

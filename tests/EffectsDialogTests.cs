@@ -50,6 +50,37 @@ namespace Tests
 			string jpg = Path.Combine(dir, "c.jpg");
 			using (Bitmap b = new Bitmap(jpg)) Assert.Equal(ImageFormat.Jpeg.Guid, b.RawFormat.Guid);
 			Assert.True(File.Exists(png));
+
+			// An icon kept at the image's own size.
+			Dialog("convert", new List<string> { png }, f =>
+			{
+				Ui.Get<ComboBox>(f, "cboConvertType").SelectedItem = "ICO";
+				Ui.Get<CheckBox>(f, "chkICOResize").Checked = false;
+				Ui.Get<Button>(f, "btnApply").PerformClick();
+			});
+			Image ico = General.LoadImage(Path.Combine(dir, "c.ico"));
+			Assert.Equal(new Size(8, 8), ico.Size);
+		}
+
+		[Fact]
+		public void AFileTheEffectCannotReadIsReported()
+		{
+			string dir = Ui.Folder();
+			List<string> files = new List<string> { Ui.Image(dir, "good.png", 6, 6, Color.Red), Path.Combine(dir, "bad.png") };
+			File.WriteAllText(files[1], "not an image");
+			List<string> dialogs = Dialog("flip", files, f => Ui.Get<Button>(f, "btnApplyAll").PerformClick());
+			Assert.Contains(dialogs, d => !d.StartsWith("frmEffects"));
+		}
+
+		[Fact]
+		public void ThePreviewFreesItsOldCacheWhenResized()
+		{
+			ImageView view = new ImageView();
+			Ui.Call(view, "pnlImage_Resize", null, null);
+			Bitmap cache = Ui.Get<Bitmap>(view, "bmpCache");
+			view.Size = new Size(300, 200);
+			Ui.Call(view, "pnlImage_Resize", null, null);
+			Assert.Throws<ArgumentException>(() => cache.Width);
 		}
 
 		[Fact]

@@ -165,7 +165,7 @@ namespace DallaDex
                 this.ClearImg();
             }
             this.Img = img;
-            base.CreateGraphics().Clear(base.BackColor);
+            using (Graphics g = base.CreateGraphics()) g.Clear(base.BackColor);
             this.UpdateImage();
             this.pnlImage_Paint(null, null);
         }
@@ -309,6 +309,8 @@ namespace DallaDex
                     clientRectangle = this.pnlImage.ClientRectangle;
                     if (clientRectangle.Height != 0)
                     {
+                        // The cache of the old size is released before the new one is made.
+                        if (this.grCache != null) { this.grCache.Dispose(); this.bmpCache.Dispose(); }
                         this.bmpCache = new Bitmap(this.pnlImage.ClientRectangle.Width, this.pnlImage.ClientRectangle.Height, PixelFormat.Format24bppRgb);
                         this.grCache = Graphics.FromImage(this.bmpCache);
                     }
@@ -319,7 +321,7 @@ namespace DallaDex
         private void pnlImage_Paint(object sender, PaintEventArgs e)
         {
             // Scroll and redraw calls pass no event arguments, so a Graphics is created for the
-            // panel here.
+            // panel here and released at the end.
             Graphics g = (e == null) ? this.pnlImage.CreateGraphics() : e.Graphics;
             if (this.Img != null)
             {
@@ -368,11 +370,13 @@ namespace DallaDex
                 this.grCache.DrawImage(this.Img, new RectangleF(x, y, width, height));
                 g.DrawImage(this.bmpCache, 0, 0);
             }
+            if (e == null) g.Dispose();
         }
 
         public void RedrawImg()
         {
-            this.pnlImage_Paint(null, new PaintEventArgs(this.pnlImage.CreateGraphics(), new Rectangle(0, 0, this.pnlImage.ClientRectangle.Width, this.pnlImage.ClientRectangle.Height)));
+            using (Graphics g = this.pnlImage.CreateGraphics())
+                this.pnlImage_Paint(null, new PaintEventArgs(g, new Rectangle(0, 0, this.pnlImage.ClientRectangle.Width, this.pnlImage.ClientRectangle.Height)));
         }
 
         private void ImageView_Resize(object sender, EventArgs e)

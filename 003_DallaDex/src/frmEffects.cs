@@ -2147,8 +2147,8 @@ namespace DallaDex
 		private void btnApply_Click(object sender, System.EventArgs e)
 		{
 			// The current file is checked before anything is written; Apply to All instead checks
-			// each file inside the loop.
-			if(!General.IsImageOut(cboImage.SelectedItem.ToString())) {
+			// each file inside the loop. Conversion skips the check, as it does there.
+			if(string.Compare(effect, "convert", true) != 0 && !General.IsImageOut(cboImage.SelectedItem.ToString())) {
 				MessageBox.Show(this, "The program doesn't support saving this type of picture file", this.effect, 
 					MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return;
@@ -2276,8 +2276,8 @@ namespace DallaDex
 						case 1: mode = ConverterDLL.Converter.Effects.FLIP_MODE.FLIP_VERTICAL; break;
 						case 2: mode = ConverterDLL.Converter.Effects.FLIP_MODE.FLIP_BOTH; break;}
 
-					if (!ToFile) {imgConverter._effects.Flip(src, ref dst, mode);
-					} else {       imgConverter._effects.FlipF(fin, fout, mode); }
+					if (!ToFile) {error = imgConverter._effects.Flip(src, ref dst, mode);
+					} else {       error = imgConverter._effects.FlipF(fin, fout, mode); }
 					
 					break;
 				#endregion
@@ -2291,14 +2291,14 @@ namespace DallaDex
 
 						// The combo index is cast straight to RESIZE_MODE, so the item order in
 						// cboResizeMode must match the enum order.
-						if (!ToFile) {imgConverter._effects.Resize(src, ref dst, W, H, (ConverterDLL.Converter.Effects.RESIZE_MODE) cboResizeMode.SelectedIndex);
-						} else {       imgConverter._effects.ResizeF(fin, fout, W, H, (ConverterDLL.Converter.Effects.RESIZE_MODE) cboResizeMode.SelectedIndex); }
+						if (!ToFile) {error = imgConverter._effects.Resize(src, ref dst, W, H, (ConverterDLL.Converter.Effects.RESIZE_MODE) cboResizeMode.SelectedIndex);
+						} else {       error = imgConverter._effects.ResizeF(fin, fout, W, H, (ConverterDLL.Converter.Effects.RESIZE_MODE) cboResizeMode.SelectedIndex); }
 					} else {
 						float W = (float) nudResizePW.Value;
 						float H = (float) nudResizePH.Value;
 						
-						if (!ToFile) {imgConverter._effects.ResizeRatio(src, ref dst, W, H, (ConverterDLL.Converter.Effects.RESIZE_MODE) cboResizeMode.SelectedIndex);
-						} else {       imgConverter._effects.ResizeRatioF(fin, fout, W, H, (ConverterDLL.Converter.Effects.RESIZE_MODE) cboResizeMode.SelectedIndex);}
+						if (!ToFile) {error = imgConverter._effects.ResizeRatio(src, ref dst, W, H, (ConverterDLL.Converter.Effects.RESIZE_MODE) cboResizeMode.SelectedIndex);
+						} else {       error = imgConverter._effects.ResizeRatioF(fin, fout, W, H, (ConverterDLL.Converter.Effects.RESIZE_MODE) cboResizeMode.SelectedIndex);}
 					}
 					break;
 				#endregion
@@ -2311,30 +2311,30 @@ namespace DallaDex
 					if (rbRotateCW.Checked) deg *= (int) nudRotateDegrees.Value;
 					else deg = (int) nudRotateDegrees.Value;
 
-					if (!ToFile) {imgConverter._effects.Rotate(src, ref dst, deg, lblRotateBColor.BackColor);
-					} else {       imgConverter._effects.RotateF(fin, fout, deg, lblRotateBColor.BackColor); }
+					if (!ToFile) {error = imgConverter._effects.Rotate(src, ref dst, deg, lblRotateBColor.BackColor);
+					} else {       error = imgConverter._effects.RotateF(fin, fout, deg, lblRotateBColor.BackColor); }
 					break;
 				#endregion
 				#region Adjust
 				case "brightness": 
-					if (!ToFile) {imgConverter._effects.Brightness(src, ref dst, (int) nudBrightness.Value);
-					} else {       imgConverter._effects.BrightnessF(fin, fout, (int) nudBrightness.Value); }
+					if (!ToFile) {error = imgConverter._effects.Brightness(src, ref dst, (int) nudBrightness.Value);
+					} else {       error = imgConverter._effects.BrightnessF(fin, fout, (int) nudBrightness.Value); }
 					break;
 				case "contrast": 
-					if (!ToFile) {imgConverter._effects.Contrast(src, ref dst, (int) nudContrast.Value);
-					} else {       imgConverter._effects.ContrastF(fin, fout, (int) nudContrast.Value); }
+					if (!ToFile) {error = imgConverter._effects.Contrast(src, ref dst, (int) nudContrast.Value);
+					} else {       error = imgConverter._effects.ContrastF(fin, fout, (int) nudContrast.Value); }
 					break;
 				case "gamma": 
-					if (!ToFile) {imgConverter._effects.Gamma(src, ref dst, (double) nudGamma.Value);
-					} else {       imgConverter._effects.GammaF(fin, fout, (double) nudGamma.Value); }
+					if (!ToFile) {error = imgConverter._effects.Gamma(src, ref dst, (double) nudGamma.Value);
+					} else {       error = imgConverter._effects.GammaF(fin, fout, (double) nudGamma.Value); }
 					break;
 				case "negative": 
-					if (!ToFile) {imgConverter._effects.Negative(src, ref dst);
-					} else {       imgConverter._effects.NegativeF(fin, fout); }
+					if (!ToFile) {error = imgConverter._effects.Negative(src, ref dst);
+					} else {       error = imgConverter._effects.NegativeF(fin, fout); }
 					break;
 				case "sepia": 
-					if (!ToFile) {imgConverter._effects.Sepia(src, ref dst, (int) nudSepiaPercent.Value, lblSepiaColor.BackColor);
-					} else {       imgConverter._effects.SepiaF(fin, fout, (int) nudSepiaPercent.Value, lblSepiaColor.BackColor); }
+					if (!ToFile) {error = imgConverter._effects.Sepia(src, ref dst, (int) nudSepiaPercent.Value, lblSepiaColor.BackColor);
+					} else {       error = imgConverter._effects.SepiaF(fin, fout, (int) nudSepiaPercent.Value, lblSepiaColor.BackColor); }
 					break;
 				case "convert": 
 					ConverterDLL.Converter.SAVE_PARAMS ptypeo = new ConverterDLL.Converter.SAVE_PARAMS();
@@ -2362,10 +2362,10 @@ namespace DallaDex
 					}
 					
 					if (str == "ico") {
+						// In file mode src arrives null, so the image is loaded from fin before
+						// it is resized or copied.
+						if (ToFile) ConverterDLL.Converter.LoadImg(fin, ref src);
 						if (chkICOResize.Checked) {
-							// In file mode src arrives null, so the image is loaded from fin
-							// before its size is read.
-							if (ToFile) ConverterDLL.Converter.LoadImg(fin, ref src);
 							int W = src.Width; int H = src.Height;
 							
 							// Only squares are produced: index 0..4 gives 16, 24, 32, 48 or 64
@@ -2385,8 +2385,8 @@ namespace DallaDex
 						}
 
 						// ICO goes through SaveImg with the resized bitmap instead of ConvertF, so
-						// the resize takes effect in the file.
-						if (ToFile) error = ConverterDLL.Converter.SaveImg(fout, dst, ptypeo);
+						// the resize takes effect in the file. Both images are then released.
+						if (ToFile) { error = ConverterDLL.Converter.SaveImg(fout, dst, ptypeo); src.Dispose(); dst.Dispose(); dst = null; }
 					} else {
 						if (!ToFile) {error = imgConverter._effects.Convert(src, ref dst, ptypeo);
 						} else {       error = imgConverter._effects.ConvertF(fin, fout, ptypeo); }

@@ -1633,8 +1633,9 @@ namespace DallaDex
 				FullList.AddRange(alFiles.ToArray());
 				FullList.Sort(new General.FileSortTree(this.SortType, this.SortOrder));
 				// EventFileList is reset when an icon pass starts and set when it ends. This wait
-				// keeps the list from being cleared during a pass.
-				EventFileList.WaitOne();
+				// keeps the list from being cleared during a pass. The pass runs on this thread
+				// through Invoke, so messages are pumped while waiting.
+				while (!EventFileList.WaitOne(10)) Application.DoEvents();
 				this.lvFiles.BeginUpdate();
 				lvFiles.Items.Clear();
 				ArrayList list_img = new ArrayList();
@@ -2080,6 +2081,8 @@ namespace DallaDex
 
 			lblImageTitle.Text = name;
 			ibImage.SizeMode = ImageBox.ImageBox.SizeModeEnum.Stretched;
+			// The image shown before is released once the new one replaces it.
+			if (ibImage.Image != null) ibImage.Image.Dispose();
 			ibImage.Image = img;
 		}
 
@@ -2305,6 +2308,8 @@ namespace DallaDex
                 shop.pTo = Marshal.StringToHGlobalUni(ArrToMultiString(new List<String>()));
 
 				int result = General.SHFileOperation(ref shop);
+				Marshal.FreeHGlobal(shop.pFrom);
+				Marshal.FreeHGlobal(shop.pTo);
 
 				// Refreshes only when the operation succeeded and the user didn't cancel it.
 				if (result == 0 && shop.fAnyOperationsAborted == 0)
@@ -2335,19 +2340,20 @@ namespace DallaDex
 			shop.hwnd = this.Handle;
             List<String> from = new List<string>();
             List<String> to = new List<String>();
-            to.Add(CurFolder + '\0');
 
             for (int i = 0; i < files.Length; i++)
             {
                 from.Add(files[i]);
                 // Each target is CurFolder plus the source file's name.
-                to.Add(CurFolder + '\\' + files[i].Substring(files[i].LastIndexOf('\\') + 1) + '\0');
+                to.Add(CurFolder + '\\' + Path.GetFileName(files[i]));
             }
 
             shop.pFrom = Marshal.StringToHGlobalUni(ArrToMultiString(from));
             shop.pTo = Marshal.StringToHGlobalUni(ArrToMultiString(to));
 
 			General.SHFileOperation(ref shop);
+			Marshal.FreeHGlobal(shop.pFrom);
+			Marshal.FreeHGlobal(shop.pTo);
 			RefreshFileList();
 		}
 
@@ -2388,6 +2394,8 @@ namespace DallaDex
 			shop.pFrom = Marshal.StringToHGlobalUni(name + "\0\0");
 			shop.pTo = Marshal.StringToHGlobalUni(newname + "\0\0");
 			int result = General.SHFileOperation(ref shop);
+			Marshal.FreeHGlobal(shop.pFrom);
+			Marshal.FreeHGlobal(shop.pTo);
 			if (result == 0 && shop.fAnyOperationsAborted == 0)
 				this.RefreshFileList();
 		}

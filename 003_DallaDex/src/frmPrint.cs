@@ -179,6 +179,10 @@ namespace DallaDex
 
                     e.Graphics.DrawImage(img, printAreas[i].X + x, printAreas[i].Y + y, w, h);
                 }
+
+                // The page's images are released once drawn, so their files are not held.
+                foreach (Image printed in printImgs)
+                    printed.Dispose();
             }
             catch
             {

@@ -143,6 +143,8 @@ int SHFileOperationW(SHFILEOPSTRUCTW *op)
 	int nfrom = read_list(op->pFrom, from), nto = read_list(op->pTo, to), result = 0;
 	op->fAnyOperationsAborted = 0;
 	if (nfrom == 0) result = ENOENT;
+	/* One destination a source, or the shell refuses (its DE_MANYSRC1DEST). */
+	if ((op->fFlags & FOF_MULTIDESTFILES) && op->wFunc != FO_DELETE && nto != nfrom) result = 0x72;
 	for (int i = 0; i < nfrom && !result; i++) {
 		char target[4096], free_target[4096];
 		if (op->wFunc == FO_DELETE) { result = remove_all(from[i]); continue; }
@@ -152,7 +154,7 @@ int SHFileOperationW(SHFILEOPSTRUCTW *op)
 			result = exists(to[0]) ? EEXIST : rename(from[i], to[0]) == 0 ? 0 : errno;
 			break;
 		}
-		if ((op->fFlags & FOF_MULTIDESTFILES) && nto == nfrom) snprintf(target, sizeof target, "%s", to[i]);
+		if (op->fFlags & FOF_MULTIDESTFILES) snprintf(target, sizeof target, "%s", to[i]);
 		else if (is_dir(to[0])) snprintf(target, sizeof target, "%s/%s", to[0], base_name(from[i]));
 		else snprintf(target, sizeof target, "%s", to[0]);
 		if (exists(target) && (op->fFlags & FOF_RENAMEONCOLLISION)) {
