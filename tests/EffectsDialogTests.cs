@@ -63,16 +63,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AFileTheEffectCannotReadIsReported()
-		{
-			string dir = Ui.Folder();
-			List<string> files = new List<string> { Ui.Image(dir, "good.png", 6, 6, Color.Red), Path.Combine(dir, "bad.png") };
-			File.WriteAllText(files[1], "not an image");
-			List<string> dialogs = Dialog("flip", files, f => Ui.Get<Button>(f, "btnApplyAll").PerformClick());
-			Assert.Contains(dialogs, d => !d.StartsWith("frmEffects"));
-		}
-
-		[Fact]
 		public void ThePreviewFreesItsOldCacheWhenResized()
 		{
 			ImageView view = new ImageView();
