@@ -202,7 +202,7 @@ namespace ConverterDLL
 			DefaultSaveParams.CompressionLevel = 7;
 		}
 
-		void df()
+		void ExitLibrary()
 		{
 			GFL.gflLibraryExit();
 		}
@@ -402,9 +402,8 @@ namespace ConverterDLL
 			fInfo.Width = info.Width;
 			fInfo.Height = info.Height;
 			fInfo.FormatIndex = info.FormatIndex;
-			System.UInt32 checkNullDescription = 0;
 			// A zero description pointer becomes "Unknown Description".
-			if (checkNullDescription != info.Description)
+			if (info.Description != 0)
 				fInfo.Description = Marshal.PtrToStringAnsi(new IntPtr(info.Description));
 			else
 				fInfo.Description = "Unknown Description";
@@ -556,8 +555,6 @@ namespace ConverterDLL
 					pixelsCount = 0;
 				}
 			};
-
-			private static double PI = 3.14159265358979323846;
 
 			private unsafe void bitmaptodata(byte* bitmap, ColorEx[] data, int width, int stride, int height)
 			{
@@ -925,24 +922,20 @@ namespace ConverterDLL
 				int i;
 				for (i = 0; i < width; ++i)
 				{
-					float val000, val001, val011, pval0, pval1;
-
 					int pos = (i + y * width) * 3;
-					val000 = src[pos];
-					val001 = src[pos + 1];
-					val011 = src[pos + 2];
-					pval0 = val001;
-					pval1 = val011;
+					float a = src[pos];
+					float b = src[pos + 1];
+					float c = src[pos + 2];
 
-					float sum = pval1 + val000;
-					float delta = (float)((double)sum * sum - ((double)pval1 * val000 - (double)pval0 * val001) * 4);
+					float sum = c + a;
+					float delta = (float)((double)sum * sum - ((double)c * a - (double)b * b) * 4);
 					if (delta < 0) break;
 					delta = (float)(Math.Sqrt(delta));
 
 					float lambda1 = (float)(((double)sum - delta) * 0.5);
 					float lambda2 = (float)(((double)delta + sum) * 0.5);
-					float theta1 = (float)(Math.Atan2((double)lambda2 - val000, val001));
-					float theta2 = (float)(Math.Atan2((double)lambda1 - val000, val001));
+					float theta1 = (float)(Math.Atan2((double)lambda2 - a, b));
+					float theta2 = (float)(Math.Atan2((double)lambda1 - a, b));
 					float c1 = (float)(Math.Cos(theta1));
 					float s1 = (float)(Math.Sin(theta1));
 					float c2 = (float)(Math.Cos(theta2));
@@ -1226,7 +1219,7 @@ namespace ConverterDLL
 				int width_1 = width - 1, height_1 = height - 1;
 				int i, j, cc;
 				int tw = width * 3;
-				float d = (float)((float)PI * (double)theta / 180);
+				float d = (float)((float)Math.PI * (double)theta / 180);
 				float vx = (float)(Math.Cos(d));
 				float vy = (float)(Math.Sin(d));
 
@@ -1364,25 +1357,23 @@ namespace ConverterDLL
 				int c, k;
 				uint z;
 				int q, r;
-				uint val0;
-				int val1;
+				uint rowsLeft;
+				int lastRow;
 				// Fill in borders
 				if (0 < h)
 				{
-					int val2;
-					int val3 = w - 1;
-					val2 = val3;
-					i = val3;
+					int lastColumn = w - 1;
+					i = lastColumn;
 					p = 2 - w;
 					q = 1 - w;
-					val0 = (uint)h;
+					rowsLeft = (uint)h;
 					do
 					{
 						Ctmp[i + q] = C[i + q];
-						if (1 < val2)
+						if (1 < lastColumn)
 						{
 							j = p + i;
-							z = (uint)(val2 - 1);
+							z = (uint)(lastColumn - 1);
 							do
 							{
 								// Each pixel holds three 10-bit fields, so a 1-2-1 sum of up to
@@ -1397,18 +1388,18 @@ namespace ConverterDLL
 						}
 						Ctmp[i] = C[i];
 						i = w + i;
-						val0 = val0 - 1u;
+						rowsLeft = rowsLeft - 1u;
 					}
-					while (val0 > 0u);
+					while (rowsLeft > 0u);
 				}
 
 				// Main loop
-				val1 = h - 1;
-				if (1 < val1)
+				lastRow = h - 1;
+				if (1 < lastRow)
 				{
 					r = w;
 					x = 0;
-					y = (uint)(val1 - 1);
+					y = (uint)(lastRow - 1);
 					do
 					{
 						if (0 < w)
@@ -1439,21 +1430,21 @@ namespace ConverterDLL
 			private void brightnessw32(byte[] rgb_in, byte[] rgb_out, int size, double c)
 			{
 				int i = 0;
-				double val01;
+				double scaled;
 				// Walks size*4 bytes, so every byte of each 4-byte pixel is scaled. Products at or
 				// above 255 clamp to 255; for example, 200 * 1.5 = 300 becomes 255.
-				int val0 = size << 2;
-				if (0 < val0)
+				int byteCount = size << 2;
+				if (0 < byteCount)
 				{
 					do
 					{
-						val01 = (double)(rgb_in[i]) * c;
-						if (val01 < 255)
-							rgb_out[i] = (byte)(((((System.UInt32)(val01)) & 0xff)));
+						scaled = rgb_in[i] * c;
+						if (scaled < 255)
+							rgb_out[i] = (byte)((uint)scaled & 0xff);
 						else rgb_out[i] = 255;
 						i++;
 					}
-					while (i < val0);
+					while (i < byteCount);
 				}
 			}
 
@@ -1589,45 +1580,43 @@ namespace ConverterDLL
 				int[] pos;
 
 				int len;
-				int val7, val6, v2, v3;
-				double ds, clim;
+				int offset, highSum, lowSum;
+				double limit;
 				len = value.Length;
 				pos = new int[len];
-				v2 = value[0];
+				lowSum = value[0];
 				XL = 0;
 				// The clip limit is a percentage of all pixels. For example, 0.1 percent of
 				// 1,000,000 pixels is 1000, so bins are skipped from each end until at least 1000
 				// pixels have been passed.
-				ds = percentage * h.pixelsCount / (double)(100.0);
-				clim = ds;
-				if (v2 < clim)
+				limit = percentage * h.pixelsCount / 100.0;
+				if (lowSum < limit)
 				{
 					do
 					{
-						v2 = value[XL] + v2;
+						lowSum = value[XL] + lowSum;
 						XL = XL + 1;
 					}
-					while (v2 < clim);
+					while (lowSum < limit);
 				}
-				v3 = len - 1;
-				val6 = value[v3];
-				XH = v3;
-				if (val6 < ds)
+				XH = len - 1;
+				highSum = value[XH];
+				if (highSum < limit)
 				{
 					do
 					{
 						value = h.ColorOccurrence;
-						val6 = value[XH] + val6;
+						highSum = value[XH] + highSum;
 						pos[XH] = value.Length - 1;
 						XH = XH - 1;
 					}
-					while (val6 < h.pixelsCount * percentage / (double)(100.0));
+					while (highSum < h.pixelsCount * percentage / 100.0);
 				}
 				i = 0;
 				back = h.ColorOccurrence.Length;
 				if (0 < back)
 				{
-					val7 = -XL;
+					offset = -XL;
 					do
 					{
 						// Values at or below XL map to 0 and values at or above XH map to the top
@@ -1640,13 +1629,13 @@ namespace ConverterDLL
 							pos[i] = back - 1;
 						else
 						{
-							v2 = val7 * (back - 1) / (XH - XL - 1);
-							if (v2 > back - 1) v2 = back - 1;
-							if (v2 < 0) v2 = 0;
-							pos[i] = v2;
+							int mapped = offset * (back - 1) / (XH - XL - 1);
+							if (mapped > back - 1) mapped = back - 1;
+							if (mapped < 0) mapped = 0;
+							pos[i] = mapped;
 						}
 						i = i + 1;
-						val7 = val7 + 1;
+						offset = offset + 1;
 						back = h.ColorOccurrence.Length;
 					}
 					while (i < back);
@@ -1661,8 +1650,7 @@ namespace ConverterDLL
 				histograms[0] = new Histogram();
 				histograms[1] = new Histogram();
 				histograms[2] = new Histogram();
-				ColorEx[] daata = data;
-				rgbhistogram(daata, daata.Length, histograms[0].ColorOccurrence, histograms[1].ColorOccurrence, histograms[2].ColorOccurrence);
+				rgbhistogram(data, data.Length, histograms[0].ColorOccurrence, histograms[1].ColorOccurrence, histograms[2].ColorOccurrence);
 				histograms[0].pixelsCount = data.Length;
 				histograms[1].pixelsCount = data.Length;
 				histograms[2].pixelsCount = data.Length;
@@ -1680,8 +1668,7 @@ namespace ConverterDLL
 				histograms[0] = new Histogram(510);
 				histograms[1] = new Histogram();
 				histograms[2] = new Histogram();
-				ColorEx[] daata = data;
-				hslhistogram(daata, datahsl, daata.Length, histograms[0].ColorOccurrence, histograms[1].ColorOccurrence, histograms[2].ColorOccurrence);
+				hslhistogram(data, datahsl, data.Length, histograms[0].ColorOccurrence, histograms[1].ColorOccurrence, histograms[2].ColorOccurrence);
 				histograms[0].pixelsCount = data.Length;
 				histograms[1].pixelsCount = data.Length;
 				histograms[2].pixelsCount = data.Length;
@@ -1719,7 +1706,6 @@ namespace ConverterDLL
 			/// </summary>
 			public Bitmap AutoLevels(Image img)
 			{
-				Bitmap _imgCurrent;
 				InitAutoEffects(img, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 				int i;
 				Histogram[] histograms = BuildRGBHistograms();
@@ -1731,19 +1717,15 @@ namespace ConverterDLL
 				{
 					do
 					{
-						ColorEx[] daata1 = data;
-						daata1[i].R = (byte)lut_R[(uint)daata1[i].R];
-						ColorEx[] daata2 = data;
-						daata2[i].G = (byte)lut_G[(uint)daata2[i].G];
-						ColorEx[] daata3 = data;
-						daata3[i].B = (byte)lut_B[(uint)daata3[i].B];
+						data[i].R = (byte)lut_R[data[i].R];
+						data[i].G = (byte)lut_G[data[i].G];
+						data[i].B = (byte)lut_B[data[i].B];
 						i = i + 1;
 					}
 					while (i < data.Length);
 				}
-				_imgCurrent = CurImageToBitmap();
-				imgCurrent = _imgCurrent;
-				return _imgCurrent;
+				imgCurrent = CurImageToBitmap();
+				return imgCurrent;
 			}
 
 			public Bitmap AutoContrast(Image img, double clip)
@@ -1761,7 +1743,6 @@ namespace ConverterDLL
 			{
 				int i;
 				int[] lut;
-				Bitmap _imgCurrent;
 				Histogram histogram = BuildMonochromaticHistogram();
 				// One table built from all three channels is applied to each, which stretches
 				// contrast without shifting hue.
@@ -1771,45 +1752,36 @@ namespace ConverterDLL
 				{
 					do
 					{
-						ColorEx[] daata1 = data;
-						daata1[i].R = (byte)lut[(uint)daata1[i].R];
-						ColorEx[] daata2 = data;
-						daata2[i].G = (byte)lut[(uint)daata2[i].G];
-						ColorEx[] daata3 = data;
-						daata3[i].B = (byte)lut[(uint)daata3[i].B];
+						data[i].R = (byte)lut[data[i].R];
+						data[i].G = (byte)lut[data[i].G];
+						data[i].B = (byte)lut[data[i].B];
 						i = i + 1;
 					}
 					while (i < data.Length);
 				}
 
-				_imgCurrent = CurImageToBitmap();
-				imgCurrent = _imgCurrent;
-				return _imgCurrent;
+				imgCurrent = CurImageToBitmap();
+				return imgCurrent;
 			}
 
 			public int AutoColors(Image src, ref Image dest)
 			{
 				InitAutoEffects(src, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 				int i;
-				ColorEx[] daata;
-				HSL[] datackd;
 				Histogram[] histograms = BuildHSLHistograms();
 				int[] lut_L = ClipHistogram(histograms[2], 0.1);
 				int[] lut_S = ClipHistogram(histograms[1], 0.01);
 				i = 0;
-				daata = data;
-				if (0 < daata.Length)
+				if (0 < data.Length)
 				{
 					do
 					{
-						datackd = datahsl;
 						// Hue is rescaled by 1/510 and S and L by 1/256 to get back to FromHSL's 0
 						// to 1 inputs. Only S and L pass through the clipped lookup tables.
-						daata[i].FromHSL(datackd[i].H * (1.0 / 510), lut_S[(uint)datackd[i].S] * (1.0 / 256), lut_L[(uint)datackd[i].L] * (1.0 / 256));
+						data[i].FromHSL(datahsl[i].H * (1.0 / 510), lut_S[datahsl[i].S] * (1.0 / 256), lut_L[datahsl[i].L] * (1.0 / 256));
 						i = i + 1;
-						daata = data;
 					}
-					while (i < daata.Length);
+					while (i < data.Length);
 				}
 				dest = CurImageToBitmap();
 				return 0;
@@ -1818,47 +1790,35 @@ namespace ConverterDLL
 			public int AutoWhiteBalance(Image src, ref Image dest)
 			{
 				InitAutoEffects(src, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-				int i;
-				int val, k;
-				double mid_a, mid_b, val1, val2;
-				DataLab[] dlkd;
-				DataLab[] datadn;
-				ColorEx[] daata = data;
-				DataLab[] dldata = new DataLab[daata.Length];
-				datalab = dldata;
-				mid_b = 0;
+				int i, k;
+				double mid_a, mid_b, lightness;
+				datalab = new DataLab[data.Length];
 				mid_a = 0;
+				mid_b = 0;
 				i = 0;
-				if (0 < daata.Length)
+				if (0 < data.Length)
 				{
-					datadn = dldata;
 					do
 					{
-						data[i].ToLab(ref datadn[i].L, ref datadn[i].a, ref datadn[i].b);
-						datadn = datalab;
-						// mid_b accumulates a and mid_a accumulates b. They are used in that same
-						// pairing below.
-						mid_b = datadn[i].a + mid_b;
-						mid_a = datadn[i].b + mid_a;
+						data[i].ToLab(ref datalab[i].L, ref datalab[i].a, ref datalab[i].b);
+						mid_a = datalab[i].a + mid_a;
+						mid_b = datalab[i].b + mid_b;
 						i = i + 1;
 					}
 					while (i < data.Length);
 				}
-				val = data.Length;
-				val2 = val;
-				val1 = mid_b / val2;
-				mid_a /= val2;
+				mid_a /= data.Length;
+				mid_b /= data.Length;
 				k = 0;
-				if (0 < val)
+				if (0 < data.Length)
 				{
 					do
 					{
-						dlkd = datalab;
-						val2 = (dlkd[k].L) / 100;
+						lightness = datalab[k].L / 100;
 						// Shifts a and b against their image means, scaled by L / 100 and 1.1. For
 						// example, L = 50 and a mean of 4 move a by -2.2, so dark pixels are
 						// corrected less.
-						data[k].FromLab(dlkd[k].L, dlkd[k].a + (val1 * val2) * -1.1, dlkd[k].b + (val2 * mid_a) * -1.1);
+						data[k].FromLab(datalab[k].L, datalab[k].a + (mid_a * lightness) * -1.1, datalab[k].b + (lightness * mid_b) * -1.1);
 						k = k + 1;
 					}
 					while (k < data.Length);
@@ -1887,26 +1847,26 @@ namespace ConverterDLL
 
 					int i;
 					float[] G;
-					int k;
-					int j;
-					float _blur1;
+					int height;
+					int width;
+					float power1;
 					float[] blurred;
 
 					double coherence_anisotropic = Math.Max(sharpness, 1e-5f);
-					_blur1 = (float)coherence_anisotropic * .5f;
+					power1 = (float)coherence_anisotropic * .5f;
 					// power2 = power1 / (1 - anisotropy). For example, sharpness 0.2 and
 					// anisotropy 0.9 give powers 0.1 and about 1.0. The 1.0000001 keeps the
 					// divisor non-zero when anisotropy is 1.
-					float coherence_anisotropic2square = (float)(_blur1 / (1.0000001192092896 - anisotropy));
-					k = src.Height;
-					j = src.Width;
+					float power2 = (float)(power1 / (1.0000001192092896 - anisotropy));
+					height = src.Height;
+					width = src.Width;
 
 					// Pre-smooths the image with alpha before the structure tensor is taken. The
 					// tensor itself is smoothed with sigma.
-					if (j > 1 && alpha > 0 && !(alpha < 0.1))
-						deriche(img, alpha, 1, 0, j, k);
-					if (k > 1 && alpha > 0 && !(alpha < 0.1))
-						deriche(img, alpha, 0, 0, j, k);
+					if (width > 1 && alpha > 0 && !(alpha < 0.1))
+						deriche(img, alpha, 1, 0, width, height);
+					if (height > 1 && alpha > 0 && !(alpha < 0.1))
+						deriche(img, alpha, 0, 0, width, height);
 					G = get_structure_tensorXY(img, src.Width, src.Height);
 					if (sigma > 0)
 						G = blur(G, src.Width, src.Height, sigma, false);
@@ -1915,7 +1875,7 @@ namespace ConverterDLL
 					{
 						do
 						{
-							greycloopbody(G, src.Width, i, _blur1, coherence_anisotropic2square);
+							greycloopbody(G, src.Width, i, power1, power2);
 							i = i + 1;
 						}
 						while (i < src.Height);
@@ -1962,21 +1922,21 @@ namespace ConverterDLL
 			unsafe private void hslhistogram(ColorEx[] data, HSL[] datahsl, int datalength, int[] ColorOccurrence_H, int[] ColorOccurrence_S, int[] ColorOccurrence_L)
 			{
 				int i;
-				int val, val3, val4;
+				int hue, saturation, lightness;
 				double H = 0, S = 0, L = 0;
 				for (i = 0; i < datalength; i++)
 				{
 					rgbtohsl(data[i].R, data[i].G, data[i].B, ref H, ref S, ref L);
 					// Hue in degrees is spread over the 510 hue bins, 0 to 509. Grey's -1 becomes 0.
-					val = (int)(Math.Max(H, 0) * 510 / 360);
-					datahsl[i].H = val;
-					val3 = (int)RoundToByte(S * 255);
+					hue = (int)(Math.Max(H, 0) * 510 / 360);
+					datahsl[i].H = hue;
+					saturation = RoundToByte(S * 255);
 					datahsl[i].S = RoundToByte(S * 255);
-					val4 = (int)RoundToByte(L * 255);
+					lightness = RoundToByte(L * 255);
 					datahsl[i].L = RoundToByte(L * 255);
-					ColorOccurrence_H[val] = ColorOccurrence_H[val] + 1;
-					ColorOccurrence_S[val3] = ColorOccurrence_S[val3] + 1;
-					ColorOccurrence_L[val4] = ColorOccurrence_L[val4] + 1;
+					ColorOccurrence_H[hue] = ColorOccurrence_H[hue] + 1;
+					ColorOccurrence_S[saturation] = ColorOccurrence_S[saturation] + 1;
+					ColorOccurrence_L[lightness] = ColorOccurrence_L[lightness] + 1;
 				}
 			}
 			#endregion

@@ -26,9 +26,9 @@ namespace ImageInfo
 		/// <param name="text">The text to be inserted, if any.</param>
 		public static void SetImageDescription(string filePath, string text)
 		{
-			// Tag type 2 is ExifTypes.String. The length is the character count of the text plus
-			// its closing NUL, and non-ASCII characters become '?'.
-			SetProperty(filePath, 270, text.Length + 1, 2, Encoding.ASCII.GetBytes(text + "\0"));
+			// The length is the character count of the text plus its closing NUL, and non-ASCII
+			// characters become '?'.
+			SetProperty(filePath, 270, text.Length + 1, (short)ExifTypes.String, Encoding.ASCII.GetBytes(text + "\0"));
 		}
 
 		/// <summary>
@@ -41,7 +41,7 @@ namespace ImageInfo
 		/// <param name="text">The text to be inserted, if any.</param>
 		public static void SetArtist(string filePath, string text)
 		{
-			SetProperty(filePath, 315, text.Length + 1, 2, Encoding.ASCII.GetBytes(text + "\0"));
+			SetProperty(filePath, 315, text.Length + 1, (short)ExifTypes.String, Encoding.ASCII.GetBytes(text + "\0"));
 		}
 
 		/// <summary>
@@ -54,7 +54,7 @@ namespace ImageInfo
 		/// <param name="text">The text to be inserted, if any.</param>
 		public static void SetCopyright(string filePath, string text)
 		{
-			SetProperty(filePath, 0x8298, text.Length + 1, 2, Encoding.ASCII.GetBytes(text + "\0"));
+			SetProperty(filePath, 0x8298, text.Length + 1, (short)ExifTypes.String, Encoding.ASCII.GetBytes(text + "\0"));
 		}
 
 		/// <summary>
@@ -67,7 +67,7 @@ namespace ImageInfo
 		/// <param name="text">The text to be inserted, if any.</param>
 		public static void SetUserComment(string filePath, string text)
 		{
-			SetProperty(filePath, 0x9286, text.Length + 1, 2, Encoding.ASCII.GetBytes(text + "\0"));
+			SetProperty(filePath, 0x9286, text.Length + 1, (short)ExifTypes.String, Encoding.ASCII.GetBytes(text + "\0"));
 		}
 
 		/// <summary>
@@ -115,14 +115,14 @@ namespace ImageInfo
 				Image image = new Bitmap(blank);
 				// The blank image must carry at least one property, otherwise indexing the empty
 				// list throws.
-				PropertyItem propertyDateOriginal = image.GetPropertyItem(image.PropertyIdList[0]);
-				propertyDateOriginal.Id = id;
-				propertyDateOriginal.Len = length;
-				propertyDateOriginal.Type = type;
-				propertyDateOriginal.Value = value;
+				PropertyItem property = image.GetPropertyItem(image.PropertyIdList[0]);
+				property.Id = id;
+				property.Len = length;
+				property.Type = type;
+				property.Value = value;
 
 				image.Dispose(); image = null;
-				return propertyDateOriginal;
+				return property;
 			}
 			finally
 			{
