@@ -89,24 +89,24 @@ namespace DallaDex
             base.SuspendLayout();
             this.ScrollV.Dock = DockStyle.Right;
             this.ScrollV.Enabled = false;
-            this.ScrollV.Location = new Point(0x19c, 0);
+            this.ScrollV.Location = new Point(412, 0);
             this.ScrollV.Name = "ScrollV";
-            this.ScrollV.Size = new Size(12, 0xf4);
+            this.ScrollV.Size = new Size(12, 244);
             this.ScrollV.TabIndex = 3;
             this.ScrollV.Visible = false;
             this.ScrollV.Scroll += new ScrollEventHandler(this.ScrollV_Scroll);
             this.ScrollH.Dock = DockStyle.Bottom;
             this.ScrollH.Enabled = false;
-            this.ScrollH.Location = new Point(0, 0xf4);
+            this.ScrollH.Location = new Point(0, 244);
             this.ScrollH.Name = "ScrollH";
-            this.ScrollH.Size = new Size(0x1a8, 12);
+            this.ScrollH.Size = new Size(424, 12);
             this.ScrollH.TabIndex = 2;
             this.ScrollH.Visible = false;
             this.ScrollH.Scroll += new ScrollEventHandler(this.ScrollH_Scroll);
             this.pnlImage.Dock = DockStyle.Fill;
             this.pnlImage.Location = new Point(0, 0);
             this.pnlImage.Name = "pnlImage";
-            this.pnlImage.Size = new Size(0x19c, 0xf4);
+            this.pnlImage.Size = new Size(412, 244);
             this.pnlImage.TabIndex = 4;
             this.pnlImage.Resize += new EventHandler(this.pnlImage_Resize);
             this.pnlImage.MouseUp += new MouseEventHandler(this.pnlImage_MouseUp);
@@ -117,7 +117,7 @@ namespace DallaDex
             base.Controls.Add(ScrollV);
             base.Controls.Add(ScrollH);
             this.Name = "ImageView";
-            base.Size = new Size(0x1a8, 0x100);
+            base.Size = new Size(424, 256);
             base.Resize += new EventHandler(this.ImageView_Resize);
             base.ResumeLayout(false);
         }
@@ -126,13 +126,13 @@ namespace DallaDex
         {
             // Scroll values are in zoomed screen pixels, while imgX is in image pixels, so the
             // value is divided by the zoom and negated; a value of 300 at zoom 2 gives imgX -150.
-            this.imgX = -((int)(((float)e.NewValue) / this.imgZoom));
+            this.imgX = -(int)(e.NewValue / this.imgZoom);
             this.pnlImage_Paint(null, null);
         }
 
         private void ScrollV_Scroll(object sender, ScrollEventArgs e)
         {
-            this.imgY = -((int)(((float)e.NewValue) / this.imgZoom));
+            this.imgY = -(int)(e.NewValue / this.imgZoom);
             this.pnlImage_Paint(null, null);
         }
 
@@ -199,8 +199,7 @@ namespace DallaDex
                 // LargeChange 100 and Maximum 500.
                 this.ScrollH.Maximum = width - (base.Width - (this.ScrollV.Enabled ? this.ScrollV.Width : 0));
                 this.ScrollH.LargeChange = this.ScrollH.Maximum / 4;
-                HScrollBar scrollH = this.ScrollH;
-                scrollH.Maximum += this.ScrollH.LargeChange;
+                this.ScrollH.Maximum += this.ScrollH.LargeChange;
                 if (!this.ScrollH.Enabled)
                 {
                     this.ScrollH.Visible = this.ScrollH.Enabled = true;
@@ -221,8 +220,7 @@ namespace DallaDex
             {
                 this.ScrollV.Maximum = height - (base.Height - (this.ScrollH.Enabled ? this.ScrollH.Height : 0));
                 this.ScrollV.LargeChange = this.ScrollV.Maximum / 4;
-                VScrollBar scrollV = this.ScrollV;
-                scrollV.Maximum += this.ScrollV.LargeChange;
+                this.ScrollV.Maximum += this.ScrollV.LargeChange;
                 this.ScrollV.Visible = this.ScrollV.Enabled = true;
                 if (!this.ScrollV.Enabled)
                 {
@@ -272,19 +270,19 @@ namespace DallaDex
                 if ((this.Img.Width * this.imgZoom) > this.pnlImage.ClientRectangle.Width)
                 {
                     // The mouse delta is divided by the zoom to turn it into image pixels.
-                    this.imgX = (int)(this.DragImgX + (((float)(e.X - this.DragX)) / this.imgZoom));
+                    this.imgX = (int)(this.DragImgX + (e.X - this.DragX) / this.imgZoom);
                     // The offset is clamped between panel size minus zoomed size and 0, so no gap
                     // shows at either edge. A 300-pixel image at zoom 2 in a 400-pixel panel
                     // allows imgX from -100 to 0.
-                    this.imgX = (int)(Math.Max((float)(this.imgX * this.imgZoom), (float)(this.pnlImage.ClientRectangle.Width - (this.Img.Width * this.imgZoom))) / this.imgZoom);
+                    this.imgX = (int)(Math.Max(this.imgX * this.imgZoom, this.pnlImage.ClientRectangle.Width - this.Img.Width * this.imgZoom) / this.imgZoom);
                     this.imgX = Math.Min(0, this.imgX);
                     // The scroll bar is kept in step with the dragged offset.
                     this.ScrollH.Value = -((int)(this.imgX * this.imgZoom));
                 }
                 if ((this.Img.Height * this.imgZoom) > this.pnlImage.ClientRectangle.Height)
                 {
-                    this.imgY = (int)(this.DragImgY + (((float)(e.Y - this.DragY)) / this.imgZoom));
-                    this.imgY = (int)(Math.Max((float)(this.imgY * this.imgZoom), (float)(this.pnlImage.ClientRectangle.Height - (this.Img.Height * this.imgZoom))) / this.imgZoom);
+                    this.imgY = (int)(this.DragImgY + (e.Y - this.DragY) / this.imgZoom);
+                    this.imgY = (int)(Math.Max(this.imgY * this.imgZoom, this.pnlImage.ClientRectangle.Height - this.Img.Height * this.imgZoom) / this.imgZoom);
                     this.imgY = Math.Min(0, this.imgY);
                     this.ScrollV.Value = -((int)(this.imgY * this.imgZoom));
                 }
@@ -304,16 +302,12 @@ namespace DallaDex
                 Rectangle clientRectangle = this.pnlImage.ClientRectangle;
                 // Both sides must be non-zero, because a Bitmap cannot be created with a zero
                 // dimension.
-                if (clientRectangle.Width != 0)
+                if (clientRectangle.Width != 0 && clientRectangle.Height != 0)
                 {
-                    clientRectangle = this.pnlImage.ClientRectangle;
-                    if (clientRectangle.Height != 0)
-                    {
-                        // The cache of the old size is released before the new one is made.
-                        if (this.grCache != null) { this.grCache.Dispose(); this.bmpCache.Dispose(); }
-                        this.bmpCache = new Bitmap(this.pnlImage.ClientRectangle.Width, this.pnlImage.ClientRectangle.Height, PixelFormat.Format24bppRgb);
-                        this.grCache = Graphics.FromImage(this.bmpCache);
-                    }
+                    // The cache of the old size is released before the new one is made.
+                    if (this.grCache != null) { this.grCache.Dispose(); this.bmpCache.Dispose(); }
+                    this.bmpCache = new Bitmap(clientRectangle.Width, clientRectangle.Height, PixelFormat.Format24bppRgb);
+                    this.grCache = Graphics.FromImage(this.bmpCache);
                 }
             }
         }
@@ -335,8 +329,7 @@ namespace DallaDex
                 float height = this.Img.Height * this.imgZoom;
                 float x = this.imgX * this.imgZoom;
                 float y = this.imgY * this.imgZoom;
-                Rectangle clientRectangle = this.pnlImage.ClientRectangle;
-                int paintWidth = clientRectangle.Width;
+                int paintWidth = this.pnlImage.ClientRectangle.Width;
                 int paintHeight = this.pnlImage.ClientRectangle.Height;
                 // An image that fits is centred and its offset reset to 0. An overflowing image
                 // whose right edge would leave a gap is pinned to the right edge and imgX is

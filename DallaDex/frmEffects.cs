@@ -98,7 +98,7 @@ namespace DallaDex
 		private System.Windows.Forms.Label lblBalanceColor;
 		private System.Windows.Forms.Panel pnlAutoCrop;
 		private System.Windows.Forms.Label lblAutoCropTolerance;
-		private System.Windows.Forms.NumericUpDown nudAutoCropTolerane;
+		private System.Windows.Forms.NumericUpDown nudAutoCropTolerance;
 		private System.Windows.Forms.Label lblAutoCropCol;
 		private System.Windows.Forms.Label lblAutoCropColor;
 		private System.Windows.Forms.Panel pnlCrop;
@@ -327,7 +327,7 @@ namespace DallaDex
 			this.pnlAutoCrop = new System.Windows.Forms.Panel();
 			this.lblAutoCropColor = new System.Windows.Forms.Label();
 			this.lblAutoCropCol = new System.Windows.Forms.Label();
-			this.nudAutoCropTolerane = new System.Windows.Forms.NumericUpDown();
+			this.nudAutoCropTolerance = new System.Windows.Forms.NumericUpDown();
 			this.lblAutoCropTolerance = new System.Windows.Forms.Label();
 			this.pnlCrop = new System.Windows.Forms.Panel();
 			this.pnlCropPercent = new System.Windows.Forms.Panel();
@@ -407,7 +407,7 @@ namespace DallaDex
 			((System.ComponentModel.ISupportInitialize)(this.nudAdjustHLSH)).BeginInit();
 			this.pnlBalance.SuspendLayout();
 			this.pnlAutoCrop.SuspendLayout();
-			((System.ComponentModel.ISupportInitialize)(this.nudAutoCropTolerane)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.nudAutoCropTolerance)).BeginInit();
 			this.pnlCrop.SuspendLayout();
 			this.pnlCropPercent.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.nudCropBP)).BeginInit();
@@ -1489,7 +1489,7 @@ namespace DallaDex
 			this.pnlAutoCrop.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.pnlAutoCrop.Controls.Add(this.lblAutoCropColor);
 			this.pnlAutoCrop.Controls.Add(this.lblAutoCropCol);
-			this.pnlAutoCrop.Controls.Add(this.nudAutoCropTolerane);
+			this.pnlAutoCrop.Controls.Add(this.nudAutoCropTolerance);
 			this.pnlAutoCrop.Controls.Add(this.lblAutoCropTolerance);
 			this.pnlAutoCrop.Location = new System.Drawing.Point(8, 248);
 			this.pnlAutoCrop.Name = "pnlAutoCrop";
@@ -1516,18 +1516,18 @@ namespace DallaDex
 			this.lblAutoCropCol.TabIndex = 2;
 			this.lblAutoCropCol.Text = "Color";
 			// 
-			// nudAutoCropTolerane
+			// nudAutoCropTolerance
 			// 
-			this.nudAutoCropTolerane.Location = new System.Drawing.Point(72, 21);
-			this.nudAutoCropTolerane.Maximum = new decimal(new int[] {
+			this.nudAutoCropTolerance.Location = new System.Drawing.Point(72, 21);
+			this.nudAutoCropTolerance.Maximum = new decimal(new int[] {
 				254,
 				0,
 				0,
 				0});
-			this.nudAutoCropTolerane.Name = "nudAutoCropTolerane";
-			this.nudAutoCropTolerane.Size = new System.Drawing.Size(48, 20);
-			this.nudAutoCropTolerane.TabIndex = 1;
-			this.nudAutoCropTolerane.ValueChanged += new System.EventHandler(this.Settings_Event);
+			this.nudAutoCropTolerance.Name = "nudAutoCropTolerance";
+			this.nudAutoCropTolerance.Size = new System.Drawing.Size(48, 20);
+			this.nudAutoCropTolerance.TabIndex = 1;
+			this.nudAutoCropTolerance.ValueChanged += new System.EventHandler(this.Settings_Event);
 			// 
 			// lblAutoCropTolerance
 			// 
@@ -2089,7 +2089,7 @@ namespace DallaDex
 			this.pnlBalance.PerformLayout();
 			this.pnlAutoCrop.ResumeLayout(false);
 			this.pnlAutoCrop.PerformLayout();
-			((System.ComponentModel.ISupportInitialize)(this.nudAutoCropTolerane)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.nudAutoCropTolerance)).EndInit();
 			this.pnlCrop.ResumeLayout(false);
 			this.pnlCropPercent.ResumeLayout(false);
 			this.pnlCropPercent.PerformLayout();
@@ -2183,7 +2183,7 @@ namespace DallaDex
 			this.picNew.imgZoom = this.picOriginal.imgZoom = 1;
 
 			cboImage.Items.Clear();
-			for(int i = 0; i < filesIn.Count; i++) cboImage.Items.Add(filesIn[i].ToString());
+			for(int i = 0; i < filesIn.Count; i++) cboImage.Items.Add(filesIn[i]);
 
 			// The lock must be on before selecting index 0. That selection runs
 			// cboImage_SelectedIndexChanged, which loads imgOriginal but must not apply the effect
@@ -2268,11 +2268,9 @@ namespace DallaDex
 			switch(effect) {
 				#region Flip
 				case "flip": 
-					ConverterDLL.Converter.Effects.FLIP_MODE mode = 0;
-					// Combo index 0 maps to the enum's zero value; indexes 1 and 2 map to FLIP_VERTICAL
-					// and FLIP_BOTH.
+					ConverterDLL.Converter.Effects.FLIP_MODE mode = ConverterDLL.Converter.Effects.FLIP_MODE.FLIP_HORIZONTAL;
 					switch(cboFlip.SelectedIndex) {
-						case 0: mode = 0; break;
+						case 0: mode = ConverterDLL.Converter.Effects.FLIP_MODE.FLIP_HORIZONTAL; break;
 						case 1: mode = ConverterDLL.Converter.Effects.FLIP_MODE.FLIP_VERTICAL; break;
 						case 2: mode = ConverterDLL.Converter.Effects.FLIP_MODE.FLIP_BOTH; break;}
 
@@ -2337,27 +2335,27 @@ namespace DallaDex
 					} else {       error = imgConverter._effects.SepiaF(fin, fout, (int) nudSepiaPercent.Value, lblSepiaColor.BackColor); }
 					break;
 				case "convert": 
-					ConverterDLL.Converter.SAVE_PARAMS ptypeo = new ConverterDLL.Converter.SAVE_PARAMS();
-					ConverterDLL.Converter.InitConvertParams(ref ptypeo);
+					ConverterDLL.Converter.SAVE_PARAMS convertParams = new ConverterDLL.Converter.SAVE_PARAMS();
+					ConverterDLL.Converter.InitConvertParams(ref convertParams);
 					
 					// Combo items are upper-cased extensions; lower-casing them recovers the
 					// extension, the pnlConvertTypes key and the switch labels below.
 					string str = cboConvertType.SelectedItem.ToString().ToLower();
-					ptypeo.FormatName = General.GetImgExtID(str);
+					convertParams.FormatName = General.GetImgExtID(str);
 
 					switch (str) {
 						case "jpg": 
-							ptypeo.Progressive = chkJPGProgressive.Checked;
-							ptypeo.Quality = (int) nudJPGQuality.Value;
-							ptypeo.OptimizeHuffmanTable = chkJPGHuffman.Checked;
+							convertParams.Progressive = chkJPGProgressive.Checked;
+							convertParams.Quality = (int) nudJPGQuality.Value;
+							convertParams.OptimizeHuffmanTable = chkJPGHuffman.Checked;
 							break;
 						case "tiff": 
 							// The combo index is cast to TIFFCompression, so the item order must
 							// match the enum. StartForm selects index 1 by default.
-							ptypeo.Compression = (ConverterDLL.Converter.TIFFCompression) cboTIFFCompression.SelectedIndex;
+							convertParams.Compression = (ConverterDLL.Converter.TIFFCompression) cboTIFFCompression.SelectedIndex;
 							break;
 						case "png": 
-							ptypeo.CompressionLevel = (int) nudPNGCompression.Value;
+							convertParams.CompressionLevel = (int) nudPNGCompression.Value;
 							break;
 					}
 					
@@ -2386,10 +2384,10 @@ namespace DallaDex
 
 						// ICO goes through SaveImg with the resized bitmap instead of ConvertF, so
 						// the resize takes effect in the file. Both images are then released.
-						if (ToFile) { error = ConverterDLL.Converter.SaveImg(fout, dst, ptypeo); src.Dispose(); dst.Dispose(); dst = null; }
+						if (ToFile) { error = ConverterDLL.Converter.SaveImg(fout, dst, convertParams); src.Dispose(); dst.Dispose(); dst = null; }
 					} else {
-						if (!ToFile) {error = imgConverter._effects.Convert(src, ref dst, ptypeo);
-						} else {       error = imgConverter._effects.ConvertF(fin, fout, ptypeo); }
+						if (!ToFile) {error = imgConverter._effects.Convert(src, ref dst, convertParams);
+						} else {       error = imgConverter._effects.ConvertF(fin, fout, convertParams); }
 					}
 
 					break;
@@ -2434,8 +2432,8 @@ namespace DallaDex
 				
 				#region Crop
 				case "auto crop": 
-					if (!ToFile) {error = imgConverter._effects.AutoCrop(src, ref dst, lblAutoCropColor.BackColor, (int) nudAutoCropTolerane.Value);
-					} else {       error = imgConverter._effects.AutoCropF(fin, fout, lblAutoCropColor.BackColor, (int) nudAutoCropTolerane.Value); }
+					if (!ToFile) {error = imgConverter._effects.AutoCrop(src, ref dst, lblAutoCropColor.BackColor, (int) nudAutoCropTolerance.Value);
+					} else {       error = imgConverter._effects.AutoCropF(fin, fout, lblAutoCropColor.BackColor, (int) nudAutoCropTolerance.Value); }
 					break;
 
 				case "crop":
@@ -2558,7 +2556,7 @@ namespace DallaDex
 			if(Img != null) picNew.SetImg(Img);
 		}
 
-		private void imgUpdateE()
+		private void imgUpdateIfInstant()
 		{
 			// Without Instant Update, settings changes wait for the Update button.
 			if(chkInstantUpdate.Checked) imgUpdate();
@@ -2699,29 +2697,29 @@ namespace DallaDex
 				count = (index < 0 ? cboImage.Items.Count : index+1), err = 0, noWrites = 0;
 			string str;
 
-			Form frm = new frmProgress();
-			((frmProgress) frm).StartForm(Text, count-ind);
-			((frmProgress) frm).TopMost = true;
+			frmProgress frm = new frmProgress();
+			frm.StartForm(Text, count-ind);
+			frm.TopMost = true;
 			frm.Show();
 
 			for(i = ind; i < count; i++) {
 				str = cboImage.Items[i].ToString();
 				try {
-					((frmProgress) frm).lblFile.Text = str;
+					frm.lblFile.Text = str;
 					// Conversion skips the save-format check because the output gets the new
 					// extension, not the input's.
 					if (string.Compare(effect, "convert", true) == 0 || General.IsImageOut(str)) ApplyEffect(str, str);
 					else noWrites++;
 				} catch { err++; }
-				((frmProgress) frm).Progress(1);
+				frm.Progress(1);
 				// Pumping messages lets the progress form register a Cancel click. The check runs
 				// after each file, so the current file always completes.
 				Application.DoEvents();
-				if ((((frmProgress) frm).DialogResult == DialogResult.Cancel)) break;
+				if (frm.DialogResult == DialogResult.Cancel) break;
 			}
 			
-			((frmProgress) frm).Done = true;
-			((frmProgress) frm).Close();
+			frm.Done = true;
+			frm.Close();
 			
 			if (noWrites != 0) MessageBox.Show(this, "One or more files haven't been processed, because saving their picture formats aren't supported", 
 				this.effect, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -2736,7 +2734,7 @@ namespace DallaDex
 		#region Settings change events
 		private void Settings_Event(object sender, System.EventArgs e)
 		{
-			imgUpdateE();
+			imgUpdateIfInstant();
 		}
 
 		private void lblPickColor_Click(object sender, System.EventArgs e)
@@ -2747,7 +2745,7 @@ namespace DallaDex
 			dlgColor.Color = lbl.BackColor;
 			if(dlgColor.ShowDialog(this) == DialogResult.OK) {
 				lbl.BackColor = dlgColor.Color;
-				imgUpdateE();
+				imgUpdateIfInstant();
 			}
 		}
 
@@ -2756,14 +2754,14 @@ namespace DallaDex
 			// Both radio buttons are wired here, so one switch runs this twice.
 			pnlResizeExact.Enabled = rbResizeExact.Checked;
 			pnlResizePercent.Enabled = rbResizePercent.Checked;
-			imgUpdateE();
+			imgUpdateIfInstant();
 		}
 
 		private void btnResizeEDef_Click(object sender, System.EventArgs e)
 		{
 			txtResizeEW.Text = imgOriginal.Width.ToString();
 			txtResizeEH.Text = imgOriginal.Height.ToString();
-			imgUpdateE();
+			imgUpdateIfInstant();
 		}
 
 		private void nudResizePW_ValueChanged(object sender, System.EventArgs e)
@@ -2771,13 +2769,13 @@ namespace DallaDex
 			// The two handlers set each other, but NumericUpDown raises ValueChanged only on a
 			// real change, so the echo stops after one round. The preview may refresh twice.
 			if (chkResizePRatio.Checked) nudResizePH.Value = nudResizePW.Value;
-			imgUpdateE();
+			imgUpdateIfInstant();
 		}
 
 		private void nudResizePH_ValueChanged(object sender, System.EventArgs e)
 		{
 			if (chkResizePRatio.Checked) nudResizePW.Value = nudResizePH.Value;
-			imgUpdateE();
+			imgUpdateIfInstant();
 		}
 
 		private void txtResizeE_Validated(object sender, System.EventArgs e)
@@ -2786,7 +2784,7 @@ namespace DallaDex
 			if (General.IsInteger(this, "Resize", txt, 1, int.MaxValue)) {
 				// Tag keeps the last text that passed the integer check.
 				txt.Tag = txt.Text;
-				imgUpdateE();
+				imgUpdateIfInstant();
 			}
 		}
 
@@ -2799,7 +2797,7 @@ namespace DallaDex
 		{
 			pnlCropExact.Enabled = rbCropExact.Checked;
 			pnlCropPercent.Enabled = rbCropPercent.Checked;
-			imgUpdateE();
+			imgUpdateIfInstant();
 		}
 
 		private void txtCropE_Validated(object sender, System.EventArgs e)
@@ -2807,7 +2805,7 @@ namespace DallaDex
 			TextBox txt = (TextBox) sender;
 			if (General.IsInteger(this, "Crop", txt, 0, int.MaxValue)) {
 				txt.Tag = txt.Text;
-				imgUpdateE();
+				imgUpdateIfInstant();
 			}
 		}
 
@@ -2833,7 +2831,7 @@ namespace DallaDex
 		private void chkICOResize_CheckedChanged(object sender, System.EventArgs e)
 		{
 			cboICOSize.Enabled = chkICOResize.Checked;
-			imgUpdateE();
+			imgUpdateIfInstant();
 		}
 	}
 }

@@ -45,7 +45,7 @@ namespace DallaDex
                                          "Average","Minimum","Maximum"};
 		private static String[] _Effects = new String[] {"Convert",	"-", "Auto Crop", "Crop", "Flip", "Resize", "Rotate"	};
 
-        public static String AppPath = @Application.StartupPath + @"\";
+        public static String AppPath = Application.StartupPath + @"\";
 		private System.Windows.Forms.MainMenu mnuMain;
 		private System.Windows.Forms.Splitter splitMain;
 		private System.Windows.Forms.MenuItem mnuFile;
@@ -155,7 +155,7 @@ namespace DallaDex
 		AppSettings Settings = new AppSettings();
 
         public List<String> OpenImages = new List<String>();
-        String _gsfEffect = "";
+        String CurEffect = "";
         String CurFolder = "";
         /// <summary>
         /// 1 means ascending and -1 descending. The value is passed to the sort comparers.
@@ -652,49 +652,49 @@ namespace DallaDex
 			// 
 			this.mnuZoom12_5.Index = 0;
 			this.mnuZoom12_5.Text = "12.5%";
-			this.mnuZoom12_5.Click += new System.EventHandler(this.mnuZoom100_Click);
+			this.mnuZoom12_5.Click += new System.EventHandler(this.mnuZoomPreset_Click);
 			// 
 			// mnuZoom25
 			// 
 			this.mnuZoom25.Index = 1;
 			this.mnuZoom25.Text = "25%";
-			this.mnuZoom25.Click += new System.EventHandler(this.mnuZoom100_Click);
+			this.mnuZoom25.Click += new System.EventHandler(this.mnuZoomPreset_Click);
 			// 
 			// mnuZoom50
 			// 
 			this.mnuZoom50.Index = 2;
 			this.mnuZoom50.Text = "50%";
-			this.mnuZoom50.Click += new System.EventHandler(this.mnuZoom100_Click);
+			this.mnuZoom50.Click += new System.EventHandler(this.mnuZoomPreset_Click);
 			// 
 			// mnuZoom100
 			// 
 			this.mnuZoom100.Index = 3;
 			this.mnuZoom100.Text = "100%";
-			this.mnuZoom100.Click += new System.EventHandler(this.mnuZoom100_Click);
+			this.mnuZoom100.Click += new System.EventHandler(this.mnuZoomPreset_Click);
 			// 
 			// mnuZoom200
 			// 
 			this.mnuZoom200.Index = 4;
 			this.mnuZoom200.Text = "200%";
-			this.mnuZoom200.Click += new System.EventHandler(this.mnuZoom100_Click);
+			this.mnuZoom200.Click += new System.EventHandler(this.mnuZoomPreset_Click);
 			// 
 			// mnuZoom400
 			// 
 			this.mnuZoom400.Index = 5;
 			this.mnuZoom400.Text = "400%";
-			this.mnuZoom400.Click += new System.EventHandler(this.mnuZoom100_Click);
+			this.mnuZoom400.Click += new System.EventHandler(this.mnuZoomPreset_Click);
 			// 
 			// mnuZoom800
 			// 
 			this.mnuZoom800.Index = 6;
 			this.mnuZoom800.Text = "800%";
-			this.mnuZoom800.Click += new System.EventHandler(this.mnuZoom100_Click);
+			this.mnuZoom800.Click += new System.EventHandler(this.mnuZoomPreset_Click);
 			// 
 			// mnuZoom1600
 			// 
 			this.mnuZoom1600.Index = 7;
 			this.mnuZoom1600.Text = "1600%";
-			this.mnuZoom1600.Click += new System.EventHandler(this.mnuZoom100_Click);
+			this.mnuZoom1600.Click += new System.EventHandler(this.mnuZoomPreset_Click);
 			// 
 			// mnuZoomIn
 			// 
@@ -1216,20 +1216,18 @@ namespace DallaDex
                 // dropped before any action runs.
                 String[] files = ConsoleArgs[2].Split('|');
 
-                List<String> f2 = new List<string>();
-                // ec is reused as a loop counter after the Converter constructor has written to
-                // it.
-                for (ec = 0; ec < files.Length; ec++)
+                List<String> existing = new List<string>();
+                for (int i = 0; i < files.Length; i++)
                 {
-                    if (File.Exists(files[ec]))
-                        f2.Add(files[ec]);
+                    if (File.Exists(files[i]))
+                        existing.Add(files[i]);
                 }
 
                 if (String.Compare(action, "open", true) == 0)
                 {                  
                     //Open files
                     frmMain f = new frmMain();
-                    f.OpenImages = f2;
+                    f.OpenImages = existing;
                     Application.Run(f);
                     return;
                 }
@@ -1240,22 +1238,22 @@ namespace DallaDex
                     // run the licence check.
                     frmMain f = new frmMain(false);
                     f.Trialware();
-                    frmPrint frmPrint = new frmPrint(f2);
+                    frmPrint frmPrint = new frmPrint(existing);
                     Application.Run(frmPrint);
                     return;
                 }
                 else
                 {
                     ArrayList cmds = new ArrayList();
-                    for (ec = 0; ec < _Effects.Length; ec++)
-                        if (_Effects[ec] != "-")
-                            cmds.Add(_Effects[ec].ToLower());
-                    for (ec = 0; ec < _Filters.Length; ec++)
-                        if (_Filters[ec] != "-")
-                            cmds.Add(_Filters[ec].ToLower());
-                    for (ec = 0; ec < _FiltersO.Length; ec++)
-                        if (_FiltersO[ec] != "-")
-                            cmds.Add(_FiltersO[ec].ToLower());
+                    for (int i = 0; i < _Effects.Length; i++)
+                        if (_Effects[i] != "-")
+                            cmds.Add(_Effects[i].ToLower());
+                    for (int i = 0; i < _Filters.Length; i++)
+                        if (_Filters[i] != "-")
+                            cmds.Add(_Filters[i].ToLower());
+                    for (int i = 0; i < _FiltersO.Length; i++)
+                        if (_FiltersO[i] != "-")
+                            cmds.Add(_FiltersO[i].ToLower());
 
                     // Effect names are stored lower case and ArrayList.IndexOf compares exactly.
                     // An action only matches if it was given in lower case, while "open" and
@@ -1268,7 +1266,7 @@ namespace DallaDex
                         frmEffects.imgConverter = imgConverter;
                         // The effect runs with no owner form and without Application.Run, and the
                         // process ends when it returns.
-                        frmEffects.StartForm(null, action, f2);
+                        frmEffects.StartForm(null, action, existing);
                     }
                     else
                     {
@@ -1738,8 +1736,7 @@ namespace DallaDex
 		#endregion
 
 		#region Thread functions about images in lvFiles
-		ThreadStart ts;
-		Thread ot = null;
+		Thread iconThread = null;
         private CShItem LastSelectedFolder;
         private int SortType;
         private CShItem CurFolderItem;
@@ -1752,15 +1749,14 @@ namespace DallaDex
 
             // A new pass replaces any running one. LoadImgList has already been switched to the
             // new indices.
-            if( ot != null)
-			    if (ot.IsAlive)
-				    ot.Abort();
+            if( iconThread != null)
+			    if (iconThread.IsAlive)
+				    iconThread.Abort();
 
-			ts = new ThreadStart(fnLoadImages);
-			ot = new Thread(ts);
-			ot.SetApartmentState(ApartmentState.STA);
+			iconThread = new Thread(fnLoadImages);
+			iconThread.SetApartmentState(ApartmentState.STA);
 			EventFileList.Reset();
-			ot.Start();
+			iconThread.Start();
 		}
 
 		ArrayList LoadImgList;
@@ -1885,7 +1881,7 @@ namespace DallaDex
 			{
                 List<string> images = new List<string>();
                 for (int i = 0; i < dlgOpen.FileNames.Length; i++)
-                    images.Add(dlgOpen.FileNames[i].ToString());
+                    images.Add(dlgOpen.FileNames[i]);
                 ShowImage(images, "", 0);
 			}
 		}
@@ -2001,9 +1997,9 @@ namespace DallaDex
 			try
 			{
 				 // The icon thread is stopped before closing, and any error doing so is ignored.
-				 if(ot != null)
-				    if (ot.IsAlive)
-					    ot.Abort();
+				 if(iconThread != null)
+				    if (iconThread.IsAlive)
+					    iconThread.Abort();
 			}
 			catch { }
 
@@ -2029,15 +2025,14 @@ namespace DallaDex
 		#region Effects menu
 		private void Effects_Click(object sender, System.EventArgs e)
 		{
-			String Action = "";
 			// The menu text, lower-cased and without "&", gives the action name. This is the same
 			// form the command line uses.
-			Action = ((MenuItem)sender).Text.ToLower();
+			String Action = ((MenuItem)sender).Text.ToLower();
 			Action = Action.Replace("&", "");
-			_gsfEffect = Action;
+			CurEffect = Action;
 
             this.frmEffects.StartForm(this, Action, getSelectedFiles());
-			_gsfEffect = ""; GC.Collect();
+			CurEffect = ""; GC.Collect();
 			// Refreshes so that output files written by the effect show up.
 			if (!ImageShown)
 				RefreshFileList();
@@ -2060,7 +2055,7 @@ namespace DallaDex
 
 			mnuEffects.Enabled = mnuFilters.Enabled = true;
             if (OpenImages.Count > 0)
-                ReshowImg(OpenImages[index].ToString());
+                ReshowImg(OpenImages[index]);
             else
                 ReshowImg(name);
 			
@@ -2117,7 +2112,7 @@ namespace DallaDex
 		/// <summary>
 		/// Zoom sizes for image
 		/// </summary>
-		private void mnuZoom100_Click(object sender, EventArgs e)
+		private void mnuZoomPreset_Click(object sender, EventArgs e)
 		{
 			String Size = ((MenuItem)sender).Text;
 			// Drops the trailing "%", so "200%" gives "200".
@@ -2236,7 +2231,7 @@ namespace DallaDex
                         return;
                 }
 
-                ReshowImg(OpenImages[CurImageIndex].ToString());            
+                ReshowImg(OpenImages[CurImageIndex]);            
             }
 		}
 
@@ -2270,7 +2265,7 @@ namespace DallaDex
 					mnuZoomToFit_Click(null, null);
 					break;
 				case "Zoom100":
-					mnuZoom100_Click(mnuZoom100, null);
+					mnuZoomPreset_Click(mnuZoom100, null);
 					break;
 			}
 		}
@@ -2291,7 +2286,7 @@ namespace DallaDex
         {
             String r = "";
             for (int i = 0; i < files.Count; i++)
-                r += files[i].ToString() + '\0';
+                r += files[i] + '\0';
             r += '\0';
             return r;
         }

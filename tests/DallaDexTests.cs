@@ -99,7 +99,7 @@ namespace Tests
 				ImageBox.ImageBox ib = Ui.Get<ImageBox.ImageBox>(main, "ibImage");
 				Ui.Call(main, "ShowImage", images, "", 0);
 				Assert.Equal(200, ib.Image.Width);
-				Ui.Call(main, "mnuZoom100_Click", Ui.Get<MenuItem>(main, "mnuZoom12_5"), EventArgs.Empty);
+				Ui.Call(main, "mnuZoomPreset_Click", Ui.Get<MenuItem>(main, "mnuZoom12_5"), EventArgs.Empty);
 				Assert.Equal(12.5f, ib.Zoom);
 				Ui.Call(main, "mnuZoomIn_Click", main, EventArgs.Empty);
 				Assert.Equal(25f, ib.Zoom);
